@@ -1,0 +1,110 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+
+/// <summary>
+/// Holds every config table. A table given by its name is handed to its loader's BuildDB; the
+/// loaders hand each row back through AddData, which keeps it by internal id.
+/// </summary>
+public class ConfigManager
+{
+    public static ConfigManager inst = new ConfigManager();
+
+    public ConfigBuffs DB_Buffs = new ConfigBuffs();
+    public ConfigEquipmentSets DB_EquipmentSets = new ConfigEquipmentSets();
+    public ConfigSkills DB_Skills = new ConfigSkills();
+    public ConfigSkillLevels DB_SkillLevels = new ConfigSkillLevels();
+    public ConfigGamblingChest DB_GamblingChest = new ConfigGamblingChest();
+    public ConfigCombat_Effectiveness DB_Combat_Effectiveness = new ConfigCombat_Effectiveness();
+    public ConfigAlliance_Gift DB_Alliance_Gift = new ConfigAlliance_Gift();
+    public StatEvents DB_StatEvents = new StatEvents();
+
+    private Dictionary<string, Action<object>> loaders;
+    private Dictionary<int, object> datas = new Dictionary<int, object>();
+
+    public ConfigManager()
+    {
+        loaders = new Dictionary<string, Action<object>>
+        {
+            { "buff", DB_Buffs.BuildDB },
+            { "equipment_set", DB_EquipmentSets.BuildDB },
+            { "skill", DB_Skills.BuildDB },
+            { "skill_level", DB_SkillLevels.BuildDB },
+            { "gambling_chest", DB_GamblingChest.BuildDB },
+            { "combat_effectiveness", DB_Combat_Effectiveness.BuildDB },
+            { "alliance_gift", DB_Alliance_Gift.BuildDB },
+            { "stats", DB_StatEvents.BuildDB },
+        };
+    }
+
+    /// <summary>
+    /// Builds the table of that name from its data; an unknown name is logged.
+    /// </summary>
+    public void BuildDB(string tableName, object res)
+    {
+        Action<object> loader;
+        if (loaders.TryGetValue(tableName, out loader))
+        {
+            loader(res);
+        }
+        else
+        {
+            D.error("Unknown config table {0}", tableName);
+        }
+    }
+
+    public void AddData(int internalId, object data)
+    {
+        datas[internalId] = data;
+    }
+
+    public static int GetIndex(ArrayList headers, string name)
+    {
+        for (int i = 0; i < headers.Count; i++)
+        {
+            if (headers[i] != null && headers[i].ToString() == name)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+
+    public static string GetString(ArrayList row, int index)
+    {
+        if (row == null || index < 0 || index >= row.Count || row[index] == null)
+        {
+            return "";
+        }
+        return Convert.ToString(row[index], CultureInfo.InvariantCulture);
+    }
+
+    public static int GetInt(ArrayList row, int index)
+    {
+        return (int)GetDouble(row, index);
+    }
+
+    public static float GetFloat(ArrayList row, int index)
+    {
+        return (float)GetDouble(row, index);
+    }
+
+    public static double GetDouble(ArrayList row, int index)
+    {
+        double value;
+        double.TryParse(GetString(row, index), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+        return value;
+    }
+
+    public static bool GetBool(ArrayList row, int index)
+    {
+        string text = GetString(row, index);
+        bool value;
+        if (bool.TryParse(text, out value))
+        {
+            return value;
+        }
+        return GetDouble(row, index) != 0;
+    }
+}

@@ -1,0 +1,12 @@
+// Namespaces that files import without using anything from them.
+namespace Kingdom
+{
+}
+
+namespace Unity2
+{
+}
+
+namespace UI
+{
+}
