@@ -6,7 +6,3 @@ namespace Kingdom
 namespace Unity2
 {
 }
-
-namespace UI
-{
-}

@@ -21,6 +21,29 @@ namespace I2.Loc
             return Terms.TryGetValue(Term, out text) ? text : Term;
         }
 
+        public static string GetWithPara(string Term, Dictionary<string, string> para, bool FixForRTL = true)
+        {
+            string text = Get(Term, FixForRTL);
+            if (para != null)
+            {
+                foreach (KeyValuePair<string, string> pair in para)
+                {
+                    text = text.Replace("{" + pair.Key + "}", pair.Value);
+                }
+            }
+            return text;
+        }
+
+        public static string GetWithMultyContents(string Term, bool FixForRTL, params string[] contents)
+        {
+            string text = Get(Term, FixForRTL);
+            for (int i = 0; i < contents.Length; i++)
+            {
+                text = text.Replace("{" + i + "}", contents[i]);
+            }
+            return text;
+        }
+
         private static Dictionary<string, string> Terms
         {
             get

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Copies of one prefab, reused: a released copy waits, hidden under the root, for the next
+/// AddChild.
+/// </summary>
+public class GameObjectPool
+{
+    private GameObject prefab;
+    private GameObject root;
+    private List<GameObject> used = new List<GameObject>();
+    private List<GameObject> free = new List<GameObject>();
+
+    public void Initialize(GameObject prefab, GameObject root)
+    {
+        this.prefab = prefab;
+        this.root = root;
+    }
+
+    public GameObject AddChild(GameObject parent)
+    {
+        GameObject go;
+        if (free.Count > 0)
+        {
+            go = free[free.Count - 1];
+            free.RemoveAt(free.Count - 1);
+            go.transform.SetParent(parent.transform);
+        }
+        else
+        {
+            go = NGUITools.AddChild(parent, prefab);
+        }
+        go.SetActive(true);
+        used.Add(go);
+        return go;
+    }
+
+    public void Release(GameObject go)
+    {
+        if (used.Remove(go))
+        {
+            go.SetActive(false);
+            go.transform.SetParent(root != null ? root.transform : null);
+            free.Add(go);
+        }
+    }
+
+    public void Clear()
+    {
+        foreach (GameObject go in used)
+        {
+            Object.Destroy(go);
+        }
+        foreach (GameObject go in free)
+        {
+            Object.Destroy(go);
+        }
+        used.Clear();
+        free.Clear();
+    }
+}

@@ -1,0 +1,41 @@
+// Replacement for the NGUI widget library (stubs/NGUI): a grid that places its active children one cell apart.
+using UnityEngine;
+
+public class UIGrid : MonoBehaviour
+{
+    public enum Arrangement
+    {
+        Horizontal,
+        Vertical
+    }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
+    public void Reposition()
+    {
+        int index = 0;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (!child.gameObject.activeSelf)
+            {
+                continue;
+            }
+            child.localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(index * cellWidth, 0f, 0f)
+                : new Vector3(0f, -index * cellHeight, 0f);
+            index++;
+        }
+    }
+
+    // Not stock NGUI: empties the grid.
+    public void CleanGrid()
+    {
+        while (transform.childCount > 0)
+        {
+            Destroy(transform.GetChild(0).gameObject);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine (stubs/UnityEngine): an RGBA color, components 0..1.
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
+        {
+        }
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static Color green
+        {
+            get { return new Color(0f, 1f, 0f); }
+        }
+
+        public static Color red
+        {
+            get { return new Color(1f, 0f, 0f); }
+        }
+
+        public static Color grey
+        {
+            get { return new Color(0.5f, 0.5f, 0.5f); }
+        }
+
+        public static Color white
+        {
+            get { return new Color(1f, 1f, 1f); }
+        }
+
+        public override bool Equals(object other)
+        {
+            if (!(other is Color))
+            {
+                return false;
+            }
+            Color c = (Color)other;
+            return r == c.r && g == c.g && b == c.b && a == c.a;
+        }
+
+        public override int GetHashCode()
+        {
+            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+        }
+    }
+}

@@ -1,0 +1,181 @@
+// Stand-in for the Unity engine (stubs/UnityEngine): the base of every engine object; Destroy and Instantiate.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private string objectName;
+        internal bool dying;
+        internal bool destroyed;
+
+        public string name
+        {
+            get { return NameOwner.objectName; }
+            set { NameOwner.objectName = value; }
+        }
+
+        internal virtual Object NameOwner
+        {
+            get { return this; }
+        }
+
+        public static void Destroy(Object obj)
+        {
+            if (obj == null || obj.dying)
+            {
+                return;
+            }
+            if (obj is GameObject)
+            {
+                ((GameObject)obj).DestroyTree();
+            }
+            else if (obj is Component)
+            {
+                ((Component)obj).DestroyAlone();
+            }
+            else
+            {
+                obj.destroyed = true;
+            }
+        }
+
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj);
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            if (ReferenceEquals(original, null))
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
+            if (original.destroyed || original.dying)
+            {
+                throw new InvalidOperationException("The Object you want to instantiate has been destroyed.");
+            }
+            GameObject go = original as GameObject;
+            Component component = original as Component;
+            if (go == null && component == null)
+            {
+                Object copy = (Object)original.MemberwiseClone();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            Dictionary<Object, Object> map;
+            GameObject root = CloneTree(go ?? component.gameObject, out map);
+            return go != null ? root : map[original];
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+
+        public static implicit operator bool(Object exists)
+        {
+            return !IsNull(exists);
+        }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xNull = IsNull(x);
+            bool yNull = IsNull(y);
+            if (xNull || yNull)
+            {
+                return xNull && yNull;
+            }
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public override bool Equals(object other)
+        {
+            if (other != null && !(other is Object))
+            {
+                return false;
+            }
+            return this == (Object)other;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        private static bool IsNull(Object obj)
+        {
+            return ReferenceEquals(obj, null) || obj.destroyed;
+        }
+
+        // Copies the tree built as an asset (no messages), re-points references, then makes it a scene object.
+        private static GameObject CloneTree(GameObject original, out Dictionary<Object, Object> map)
+        {
+            map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+            GameObject root = CopyNode(original, map, pairs);
+            root.name = original.name + "(Clone)";
+            foreach (KeyValuePair<Component, Component> pair in pairs)
+            {
+                CopyFields(pair.Key, pair.Value, map);
+            }
+            root.MakeSceneObject();
+            root.Sync();
+            return root;
+        }
+
+        private static GameObject CopyNode(GameObject original, Dictionary<Object, Object> map,
+            List<KeyValuePair<Component, Component>> pairs)
+        {
+            GameObject copy = new GameObject(original.name, true);
+            copy.layer = original.layer;
+            copy.SetActiveSilently(original.activeSelf);
+            copy.transform.localPosition = original.transform.localPosition;
+            copy.transform.localScale = original.transform.localScale;
+            map[original] = copy;
+            foreach (Component component in original.components)
+            {
+                if (component is Transform)
+                {
+                    map[component] = copy.transform;
+                    continue;
+                }
+                Component made = (Component)Activator.CreateInstance(component.GetType(), true);
+                copy.Attach(made);
+                map[component] = made;
+                pairs.Add(new KeyValuePair<Component, Component>(component, made));
+            }
+            for (int i = 0; i < original.transform.childCount; i++)
+            {
+                GameObject child = CopyNode(original.transform.GetChild(i).gameObject, map, pairs);
+                child.transform.SetParent(copy.transform);
+            }
+            return copy;
+        }
+
+        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(flags))
+                {
+                    object value = field.GetValue(from);
+                    Object target;
+                    if (value is Object && map.TryGetValue((Object)value, out target))
+                    {
+                        value = target;
+                    }
+                    field.SetValue(to, value);
+                }
+            }
+        }
+    }
+}

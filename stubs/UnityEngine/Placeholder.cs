@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine (stubs/UnityEngine): builds a blank placeholder prefab asset for a component type.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Placeholder
+    {
+        private const int MaxDepth = 6;
+
+        public static GameObject Build(Type componentType, IDictionary<string, Type> hints = null)
+        {
+            return Build(componentType, hints, 0);
+        }
+
+        private static GameObject Build(Type componentType, IDictionary<string, Type> hints, int depth)
+        {
+            GameObject go = new GameObject(componentType.Name, true);
+            if (componentType == typeof(Transform))
+            {
+                return go;
+            }
+            Component component = go.AddComponent(componentType);
+            if (depth >= MaxDepth)
+            {
+                return go;
+            }
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = componentType; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(flags))
+                {
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)))
+                    {
+                        continue;
+                    }
+                    Type hint = null;
+                    if (hints != null)
+                    {
+                        hints.TryGetValue(field.Name, out hint);
+                    }
+                    Type fieldType = field.FieldType;
+                    GameObject child;
+                    object value;
+                    if (fieldType == typeof(GameObject))
+                    {
+                        child = hint != null ? Build(hint, hints, depth + 1) : new GameObject(field.Name, true);
+                        child.SetActiveSilently(hint == null);
+                        value = child;
+                    }
+                    else if (typeof(Component).IsAssignableFrom(fieldType))
+                    {
+                        Type built = hint != null && fieldType.IsAssignableFrom(hint) ? hint : fieldType;
+                        if (built.IsAbstract)
+                        {
+                            continue;
+                        }
+                        child = Build(built, hints, depth + 1);
+                        value = child.GetComponent(fieldType);
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                    child.name = field.Name;
+                    child.transform.SetParent(go.transform);
+                    field.SetValue(component, value);
+                }
+            }
+            return go;
+        }
+    }
+}
