@@ -19,6 +19,7 @@ public class ConfigManager
     public ConfigCombat_Effectiveness DB_Combat_Effectiveness = new ConfigCombat_Effectiveness();
     public ConfigAlliance_Gift DB_Alliance_Gift = new ConfigAlliance_Gift();
     public StatEvents DB_StatEvents = new StatEvents();
+    public ConfigGameConfig DB_GameConfig = new ConfigGameConfig();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -35,6 +36,7 @@ public class ConfigManager
             { "combat_effectiveness", DB_Combat_Effectiveness.BuildDB },
             { "alliance_gift", DB_Alliance_Gift.BuildDB },
             { "stats", DB_StatEvents.BuildDB },
+            { "game_config", DB_GameConfig.BuildDB },
         };
     }
 

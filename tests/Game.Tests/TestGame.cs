@@ -31,6 +31,14 @@ internal static class TestGame
     }
 
     /// <summary>
+    /// The open screen of that type, found under the UI root.
+    /// </summary>
+    public static T Screen<T>()
+    {
+        return UI.UIManager.inst.ui2DCamera.transform.parent.gameObject.GetComponentInChildren<T>();
+    }
+
+    /// <summary>
     /// Registers a placeholder prefab for a screen or asset path.
     /// </summary>
     public static GameObject Prefab<T>(string path, params object[] hints)

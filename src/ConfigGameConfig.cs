@@ -1,0 +1,55 @@
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Game config entries, found by their key (the "id" column).
+/// </summary>
+public class ConfigGameConfig
+{
+	private Dictionary<string, GameConfigInfo> datas = new Dictionary<string, GameConfigInfo> ();
+
+	public void BuildDB(object res)
+	{
+		Hashtable _res = (res as Hashtable);
+		if (_res == null) {
+			D.error ("The Config({0}) load error ; res is not a hashtable or not exsit", this.GetType ());
+			return;
+		}
+
+		ArrayList headers = _res ["headers"] as ArrayList;
+		if (headers == null) {
+			D.error ("The Config({0}) load error ; headers is not a hashtable or not exsit", this.GetType ());
+			return;
+		}
+
+		int columnid = ConfigManager.GetIndex (headers, "id");
+		int columnvalue = ConfigManager.GetIndex (headers, "value");
+
+		_res.Remove ("headers");
+
+		foreach (object key in _res.Keys) {
+			GameConfigInfo data = new GameConfigInfo ();
+			if (!int.TryParse (key.ToString (), out data.InternalID))
+				continue;
+
+			ArrayList _attrData = _res [key] as ArrayList;
+			if (_attrData == null)
+				continue;
+
+			data.ID = ConfigManager.GetString (_attrData, columnid);
+			data.ValueString = ConfigManager.GetString (_attrData, columnvalue);
+
+			if (!datas.ContainsKey (data.ID)) {
+				datas.Add (data.ID, data);
+				ConfigManager.inst.AddData (data.InternalID, data);
+			}
+		}
+	}
+
+	// Get the entry by its key; null when absent
+	public GameConfigInfo GetData(string key){
+		GameConfigInfo data;
+		datas.TryGetValue (key, out data);
+		return data;
+	}
+}
