@@ -1,9 +1,11 @@
-// The start: does the engine's part and no more. It points the game at a game-server stand-in
-// with replies for a small sample, runs GameEngine until the game is up, runs a few frames, and
-// prints what happened.
+// The start: does the engine's part and the player's, and no more. It points the game at a
+// game-server stand-in with replies for a small sample, runs GameEngine until the game is up, runs
+// a few frames, opens the alliance gifts screen, taps one row's Open, and prints what happened.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Server;
+using UI;
 using UnityEngine;
 
 public static class Program
@@ -30,7 +32,72 @@ public static class Program
         Console.WriteLine("Game up: " + GameEngine.IsAvailable + " after " + upFrame + " frame(s)");
         Console.WriteLine("Player " + PlayerData.inst.uid + " of alliance " + PlayerData.inst.allianceData.allianceName);
         Console.WriteLine("Server time: " + NetServerTime.inst.ServerTimestamp);
+
+        ShowAllianceGifts(server);
         PrintRequests(server);
+    }
+
+    private static Hashtable Table(string[] headers, params object[] rows)
+    {
+        Hashtable table = new Hashtable { { "headers", new ArrayList(headers) } };
+        for (int i = 0; i < rows.Length; i += 2)
+        {
+            table[rows[i].ToString()] = new ArrayList((object[])rows[i + 1]);
+        }
+        return table;
+    }
+
+    private static void ShowAllianceGifts(GameServer server)
+    {
+        ConfigManager.inst.BuildDB("gift_type", Table(new[] { "id", "gift_points" },
+            1, new object[] { "Wooden Gift", "100" }, 2, new object[] { "Golden Gift", "500" }));
+        ConfigManager.inst.BuildDB("gift_level", Table(new[] { "level", "total_gift_value" },
+            1, new object[] { "1", "0" }, 2, new object[] { "2", "1000" }, 3, new object[] { "3", "3000" }));
+        ConfigManager.inst.BuildDB("item", Table(new[] { "id", "loc_name_id" }, 3001, new object[] { "speedup_1h", "1h Speed Up" }));
+
+        long now = NetServerTime.inst.ServerTimestamp;
+        server.SetReply("Gift:getAllianceGift", true, null, new Hashtable
+        {
+            { "alliance_gift", new ArrayList
+                {
+                    new Hashtable { { "gift_id", 11 }, { "type_id", 1 }, { "expire", now + 3600 } },
+                    new Hashtable { { "gift_id", 12 }, { "type_id", 2 }, { "expire", now + 7200 } },
+                    new Hashtable { { "gift_id", 13 }, { "type_id", 1 }, { "expire", now - 60 } },
+                } },
+            { "user_alliance_gift", new ArrayList
+                {
+                    new Hashtable { { "gift_id", 11 }, { "status", 1 } },
+                    new Hashtable { { "gift_id", 12 }, { "status", 2 }, { "reward_count", 2 }, { "reward_id", 3001 } },
+                    new Hashtable { { "gift_id", 13 }, { "status", 3 }, { "reward_count", 1 }, { "reward_id", 3001 } },
+                } },
+        });
+        server.SetReply("Gift:openAllianceGift", true, null, new Hashtable
+        {
+            { "user_alliance_gift", new ArrayList { new Hashtable { { "gift_id", 11 }, { "status", 2 }, { "reward_count", 5 }, { "reward_id", 3001 } } } },
+        });
+        GameObject prefab = Placeholder.Build(typeof(AllianceGiftsDlg), new Dictionary<string, Type> { { "mGiftItemPrefab", typeof(AllianceGiftItem) } });
+        Resources.Register(UIManager.PrefabRoot + "Alliance/AllianceGiftsDlg", prefab);
+
+        UIManager.inst.OpenDlg("Alliance/AllianceGiftsDlg", null, true, true, true);
+        AllianceGiftsDlg dialog = UIManager.inst.ui2DCamera.transform.parent.gameObject.GetComponentInChildren<AllianceGiftsDlg>();
+        EngineLoop.RunFrames(3f);
+        Console.WriteLine();
+        Console.WriteLine("Alliance gifts, after 3 seconds:");
+        PrintGifts(dialog);
+        dialog.GetComponentInChildren<AllianceGiftItem>().OnOpenBtnPressed();
+        Console.WriteLine("After tapping Open on the first row:");
+        PrintGifts(dialog);
+    }
+
+    private static void PrintGifts(AllianceGiftsDlg dialog)
+    {
+        Console.WriteLine("  " + dialog.mGiftLevelLabel.text + " (bar " + dialog.mGiftLevelBar.fillAmount + ")");
+        foreach (AllianceGiftItem row in dialog.GetComponentsInChildren<AllianceGiftItem>())
+        {
+            Console.WriteLine("  " + row.mGiftTitle.text + " | " + row.mDescription.text
+                + (row.mOpenBtn.activeSelf ? " [Open]" : "") + (row.mClearBtn.activeSelf ? " [Clear]" : ""));
+        }
+        Console.WriteLine("  Clear All shown: " + dialog.mClearAllBtn.activeSelf);
     }
 
     private static void PrintRequests(GameServer server)

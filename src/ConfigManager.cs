@@ -20,6 +20,9 @@ public class ConfigManager
     public ConfigAlliance_Gift DB_Alliance_Gift = new ConfigAlliance_Gift();
     public StatEvents DB_StatEvents = new StatEvents();
     public ConfigGameConfig DB_GameConfig = new ConfigGameConfig();
+    public ConfigItems DB_Items = new ConfigItems();
+    public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
+    public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -37,6 +40,9 @@ public class ConfigManager
             { "alliance_gift", DB_Alliance_Gift.BuildDB },
             { "stats", DB_StatEvents.BuildDB },
             { "game_config", DB_GameConfig.BuildDB },
+            { "item", DB_Items.BuildDB },
+            { "gift_type", DB_Gift_Type.BuildDB },
+            { "gift_level", DB_Gift_Level.BuildDB },
         };
     }
 

@@ -3,7 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds the DB tables and hands each the rows of a server payload by table name.
+/// Holds the DB tables and hands each the rows of a server payload by table name; the tables
+/// raise onDataChanged once the whole payload is in.
 /// </summary>
 public class DBManager
 {
@@ -12,33 +13,42 @@ public class DBManager
     public DBTable<UserData> DB_User = new DBTable<UserData>("uid");
     public DBTable<AllianceData> DB_Alliance = new DBTable<AllianceData>("alliance_id");
     public DBTable<CityData> DB_City = new DBTable<CityData>("uid");
+    public DBTable<AllianceGiftData> DB_AllianceGift = new DBTable<AllianceGiftData>("gift_id");
+    public DBTable<UserAllianceGiftData> DB_UserAllianceGift = new DBTable<UserAllianceGiftData>("gift_id");
 
-    private Dictionary<string, Action<ArrayList>> tables;
+    private Dictionary<string, Func<ArrayList, Action>> tables;
 
     public DBManager()
     {
-        tables = new Dictionary<string, Action<ArrayList>>
+        tables = new Dictionary<string, Func<ArrayList, Action>>
         {
             { "user", DB_User.UpdateDatas },
             { "alliance", DB_Alliance.UpdateDatas },
             { "city", DB_City.UpdateDatas },
+            { "alliance_gift", DB_AllianceGift.UpdateDatas },
+            { "user_alliance_gift", DB_UserAllianceGift.UpdateDatas },
         };
     }
 
     public void UpdateDatas(Hashtable payload)
     {
+        List<Action> notices = new List<Action>();
         foreach (DictionaryEntry entry in payload)
         {
-            Action<ArrayList> table;
+            Func<ArrayList, Action> table;
             ArrayList rows = entry.Value as ArrayList;
             if (rows != null && tables.TryGetValue(entry.Key.ToString(), out table))
             {
-                table(rows);
+                notices.Add(table(rows));
             }
             else
             {
                 D.error("DBManager: no table {0}", entry.Key);
             }
+        }
+        foreach (Action notice in notices)
+        {
+            notice();
         }
     }
 }

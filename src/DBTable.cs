@@ -5,7 +5,8 @@ using DB;
 
 /// <summary>
 /// A table of server rows, keyed by one column of the row. Each row given is decoded into the
-/// row kept under its key (a new one the first time), then onDataChanged is raised for it.
+/// row kept under its key (a new one the first time); onDataChanged is raised for each once the
+/// returned notice runs, so that every table of a payload is filled before anyone hears of it.
 /// </summary>
 public class DBTable<T> where T : IDBRow, new()
 {
@@ -31,8 +32,9 @@ public class DBTable<T> where T : IDBRow, new()
         return data;
     }
 
-    public void UpdateDatas(ArrayList rows)
+    public Action UpdateDatas(ArrayList rows)
     {
+        List<T> changed = new List<T>();
         foreach (object row in rows)
         {
             Hashtable source = row as Hashtable;
@@ -49,10 +51,17 @@ public class DBTable<T> where T : IDBRow, new()
                 datas.Add(key, data);
             }
             data.Decode(source);
-            if (onDataChanged != null)
-            {
-                onDataChanged(data);
-            }
+            changed.Add(data);
         }
+        return () =>
+        {
+            foreach (T data in changed)
+            {
+                if (onDataChanged != null)
+                {
+                    onDataChanged(data);
+                }
+            }
+        };
     }
 }

@@ -21,6 +21,17 @@ namespace DB
             return true;
         }
 
+        public static bool UpdateData(Hashtable data, string key, ref int value)
+        {
+            double number;
+            if (!TryGetNumber(data, key, out number))
+            {
+                return false;
+            }
+            value = (int)number;
+            return true;
+        }
+
         public static bool UpdateData(Hashtable data, string key, ref bool value)
         {
             if (data == null || !data.ContainsKey(key) || data[key] == null)

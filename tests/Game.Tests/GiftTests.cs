@@ -1,0 +1,149 @@
+using System.Collections;
+using System.Linq;
+using Server;
+using UI;
+using UnityEngine;
+using Xunit;
+
+public class GiftTests
+{
+    private static Hashtable Row(params object[] pairs)
+    {
+        return Utils.Hash(pairs);
+    }
+
+    private static GameServer Start(params Hashtable[] gifts)
+    {
+        GameServer server = TestGame.Start();
+        ConfigManager.inst.BuildDB("gift_type", ConfigTests.Table(new[] { "id", "gift_points" },
+            1, new object[] { "gift_wood", "100" }, 2, new object[] { "gift_gold", "500" }));
+        ConfigManager.inst.BuildDB("gift_level", ConfigTests.Table(new[] { "level", "total_gift_value" },
+            1, new object[] { "1", "0" }, 2, new object[] { "2", "1000" }, 3, new object[] { "3", "3000" }));
+        ConfigManager.inst.BuildDB("item", ConfigTests.Table(new[] { "id", "loc_name_id" }, 3001, new object[] { "speedup", "id_kingdom" }));
+        ArrayList giftRows = new ArrayList(), userRows = new ArrayList();
+        foreach (Hashtable gift in gifts)
+        {
+            giftRows.Add(Row("gift_id", gift["gift_id"], "type_id", gift["type_id"], "expire", gift["expire"]));
+            userRows.Add(gift);
+        }
+        server.SetReply("Gift:getAllianceGift", true, null, new Hashtable { { "alliance_gift", giftRows }, { "user_alliance_gift", userRows } });
+        TestGame.Prefab<AllianceGiftsDlg>("Prefab/UI/Alliance/AllianceGiftsDlg", "mGiftItemPrefab", typeof(AllianceGiftItem));
+        return server;
+    }
+
+    private static Hashtable Gift(int id, int type, int expireIn, int status, int count = 0)
+    {
+        return Row("gift_id", id, "type_id", type, "expire", (int)TestGame.StartTime + expireIn, "status", status, "reward_count", count, "reward_id", 3001);
+    }
+
+    private static AllianceGiftsDlg Open()
+    {
+        UIManager.inst.OpenDlg("Alliance/AllianceGiftsDlg", null, true, true, true);
+        return TestGame.Screen<AllianceGiftsDlg>();
+    }
+
+    [Fact]
+    public void GiftsDialogShowsLevelAndOneRowPerGift()
+    {
+        GameServer server = Start(Gift(11, 1, 5, 1), Gift(12, 2, 60, 2, 2), Gift(13, 1, -60, 3, 1));
+        AllianceGiftsDlg dlg = Open();
+        Assert.Equal("Gift:getAllianceGift", server.requests.Last().action);
+        Assert.Equal("Gift Level 2 : 1,500 / 3000", dlg.mGiftLevelLabel.text);
+        Assert.Equal(0.5f, dlg.mGiftLevelBar.fillAmount);
+        AllianceGiftItem[] rows = dlg.GetComponentsInChildren<AllianceGiftItem>();
+        Assert.Equal(new[] { 0f, -230f, -460f }, rows.Select(r => r.transform.localPosition.y));
+        Assert.Equal(690, dlg.mContainer.height);
+        Assert.Equal("[00AA00]Expires in: 00:00:05", rows[0].mDescription.text);
+        Assert.Equal("2 x Kingdom            +500 Gift Points", rows[1].mDescription.text);
+        Assert.Equal("1 x Kingdom            [dd0000]Expired!", rows[2].mDescription.text);
+        Assert.False(dlg.mNoDataItem.activeSelf);
+        Assert.True(dlg.mClearAllBtn.activeSelf);
+
+        server.SetReply("Gift:pushed", true, null, new Hashtable
+        {
+            { "alliance_gift", new ArrayList { Row("gift_id", 14, "type_id", 2, "expire", TestGame.StartTime + 90) } },
+            { "user_alliance_gift", new ArrayList { Row("gift_id", 14, "status", 1) } }
+        });
+        MessageHub.inst.GetPortByAction("Gift:pushed").SendRequest(null, null);
+        Assert.Equal(4, dlg.GetComponentsInChildren<AllianceGiftItem>().Length);
+    }
+
+    [Fact]
+    public void NoGiftsShowsNoDataAndNoClearAll()
+    {
+        Start();
+        AllianceGiftsDlg dlg = Open();
+        Assert.True(dlg.mNoDataItem.activeSelf);
+        Assert.False(dlg.mClearAllBtn.activeSelf);
+        Assert.Empty(dlg.GetComponentsInChildren<AllianceGiftItem>());
+        dlg.OnCloseBtnPressed();
+        Assert.True(dlg == null);
+    }
+
+    [Fact]
+    public void UnopenedGiftCountsDownExpiresAndOpens()
+    {
+        GameServer server = Start(Gift(11, 1, 5, 1));
+        server.SetReply("Gift:openAllianceGift", true, null, new Hashtable
+        {
+            { "user_alliance_gift", new ArrayList { Row("gift_id", 11, "status", 2, "reward_count", 3) } }
+        });
+        AllianceGiftsDlg dlg = Open();
+        dlg.mClearAllBtn.SetActive(false);
+        AllianceGiftItem row = dlg.GetComponentInChildren<AllianceGiftItem>();
+        EngineLoop.RunFrames(2f);
+        Assert.Equal("[00AA00]Expires in: 00:00:03", row.mDescription.text);
+        Assert.True(row.mOpenBtn.activeSelf);
+
+        row.OnOpenBtnPressed();
+        Assert.Equal(11, (int)server.requests.Last().postData["gift_id"]);
+        Assert.Equal("3 x Kingdom            +100 Gift Points", row.mDescription.text);
+        Assert.True(dlg.mClearAllBtn.activeSelf);
+    }
+
+    [Fact]
+    public void UnopenedGiftPastItsExpiryShowsExpiredAndClear()
+    {
+        Start(Gift(11, 1, 1, 1));
+        AllianceGiftItem row = Open().GetComponentInChildren<AllianceGiftItem>();
+        EngineLoop.RunFrames(1f);
+        Assert.Equal("[00AA00]Expires in: 00:00:00", row.mDescription.text);
+        EngineLoop.RunFrames(1f);
+        Assert.Equal("Expired!", row.mDescription.text);
+        Assert.False(row.mOpenBtn.activeSelf);
+        Assert.True(row.mClearBtn.activeSelf);
+    }
+
+    private class ProfileProbe : PlayerProfileDlgDetail
+    {
+        public static long uid;
+        public override void OnOpen(UIParameter orgParam) { base.OnOpen(orgParam); uid = ((Parameter)orgParam).uid; }
+    }
+
+    [Fact]
+    public void InvitePanelShowsMemberInvitesAndOpensProfile()
+    {
+        GameServer server = TestGame.Start();
+        AllianceInviteSearchPanel panel = Object.Instantiate(Placeholder.Build(typeof(AllianceInviteSearchPanel))).GetComponent<AllianceInviteSearchPanel>();
+        panel.SetDetails(2002, "Bob", 12345, 17, 3);
+        Assert.Equal("Bob", panel.mName.text);
+        Assert.Equal("12345", panel.mPower.text);
+        Assert.Equal("17", panel.mLevel.text);
+        Assert.Equal("Texture/Hero/Portrait_Icon/player_portrait_icon_3", panel.mIcon.mainTexture.name);
+
+        int invited = 0;
+        panel.onInviteSucceed += () => invited++;
+        panel.OnInviteBtnPressed();
+        Assert.Equal(0, invited);
+        server.SetReply("Alliance:allianceSendInvite", true, null);
+        panel.OnInviteBtnPressed();
+        Assert.Equal(1, invited);
+        Hashtable post = server.requests.Last().postData;
+        Assert.Equal(TestGame.AllianceId, (long)post["alliance_id"]);
+        Assert.Equal(2002L, (long)post["invite_uid"]);
+
+        TestGame.Prefab<ProfileProbe>("Prefab/UI/PlayerProfile/PlayerProfileDlgDetail");
+        panel.OnInfoBtnPressed();
+        Assert.Equal(2002L, ProfileProbe.uid);
+    }
+}
