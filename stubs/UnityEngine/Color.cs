@@ -39,20 +39,5 @@ namespace UnityEngine
         {
             get { return new Color(1f, 1f, 1f); }
         }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Color))
-            {
-                return false;
-            }
-            Color c = (Color)other;
-            return r == c.r && g == c.g && b == c.b && a == c.a;
-        }
-
-        public override int GetHashCode()
-        {
-            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
-        }
     }
 }

@@ -13,22 +13,7 @@ namespace UnityEngine
 
         public static Object Load(string path)
         {
-            return Load(path, typeof(Object));
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object asset = Find(path);
-            if (asset is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
-            {
-                return ((GameObject)asset).GetComponent(systemTypeInstance);
-            }
-            return asset != null && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
+            return Find(path);
         }
 
         public static void UnloadAsset(Object asset)

@@ -10,26 +10,17 @@ namespace UnityEngine
             get { return (float)seconds; }
         }
 
-        public static float deltaTime { get; private set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)seconds; }
-        }
-
         public static int frameCount { get; private set; }
 
         internal static void Advance(float frameSeconds)
         {
             seconds += frameSeconds;
-            deltaTime = frameSeconds;
             frameCount++;
         }
 
         internal static void Reset()
         {
             seconds = 0;
-            deltaTime = 0f;
             frameCount = 0;
         }
     }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (stubs/UnityEngine): a 3D vector.
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Vector3
@@ -31,34 +29,9 @@ namespace UnityEngine
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         }
 
-        public static Vector3 operator -(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        }
-
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Vector3))
-            {
-                return false;
-            }
-            Vector3 v = (Vector3)other;
-            return x == v.x && y == v.y && z == v.z;
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
         }
     }
 }
