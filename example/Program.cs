@@ -37,24 +37,8 @@ public static class Program
         PrintRequests(server);
     }
 
-    private static Hashtable Table(string[] headers, params object[] rows)
-    {
-        Hashtable table = new Hashtable { { "headers", new ArrayList(headers) } };
-        for (int i = 0; i < rows.Length; i += 2)
-        {
-            table[rows[i].ToString()] = new ArrayList((object[])rows[i + 1]);
-        }
-        return table;
-    }
-
     private static void ShowAllianceGifts(GameServer server)
     {
-        ConfigManager.inst.BuildDB("gift_type", Table(new[] { "id", "gift_points" },
-            1, new object[] { "Wooden Gift", "100" }, 2, new object[] { "Golden Gift", "500" }));
-        ConfigManager.inst.BuildDB("gift_level", Table(new[] { "level", "total_gift_value" },
-            1, new object[] { "1", "0" }, 2, new object[] { "2", "1000" }, 3, new object[] { "3", "3000" }));
-        ConfigManager.inst.BuildDB("item", Table(new[] { "id", "loc_name_id" }, 3001, new object[] { "speedup_1h", "1h Speed Up" }));
-
         long now = NetServerTime.inst.ServerTimestamp;
         server.SetReply("Gift:getAllianceGift", true, null, new Hashtable
         {
@@ -68,7 +52,7 @@ public static class Program
                 {
                     new Hashtable { { "gift_id", 11 }, { "status", 1 } },
                     new Hashtable { { "gift_id", 12 }, { "status", 2 }, { "reward_count", 2 }, { "reward_id", 3001 } },
-                    new Hashtable { { "gift_id", 13 }, { "status", 3 }, { "reward_count", 1 }, { "reward_id", 3001 } },
+                    new Hashtable { { "gift_id", 13 }, { "status", 3 }, { "reward_count", 1 }, { "reward_id", 3002 } },
                 } },
         });
         server.SetReply("Gift:openAllianceGift", true, null, new Hashtable

@@ -46,6 +46,11 @@ public class ConfigManager
         };
     }
 
+    public ICollection<string> TableNames
+    {
+        get { return loaders.Keys; }
+    }
+
     /// <summary>
     /// Builds the table of that name from its data; an unknown name is logged.
     /// </summary>

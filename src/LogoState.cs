@@ -15,13 +15,8 @@ public class LogoState : LoadBaseState
         get { return SplashDataConfig.Phase.Logo; }
     }
 
-    /// <summary>
-    /// Finish is called twice in a row, so OnLogoFinish runs twice unless base.Finish stops a
-    /// repeat.
-    /// </summary>
     protected override void Prepare()
     {
-        Finish();
         Finish();
     }
 

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Runs the start: the logo stage, then the login; the game is up once the player is set from
-/// the login reply. A stage that reports its end twice moves it on once.
+/// Runs the start: the logo stage, the config tables, then the login; the game is up once the
+/// player is set from the login reply.
 /// </summary>
 public static class Preloader
 {
@@ -25,10 +25,13 @@ public static class Preloader
 
     public static void OnLogoFinish()
     {
-        if (!(current is LogoState))
-        {
-            return;
-        }
+        stagesRun.Add(current.Key);
+        current = new LoadConfigState();
+        current.Run();
+    }
+
+    public static void OnConfigLoaded()
+    {
         stagesRun.Add(current.Key);
         current = null;
         MessageHub.inst.GetPortByAction(LoginAction).SendLoader(null, OnLogin);

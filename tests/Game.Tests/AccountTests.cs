@@ -16,7 +16,8 @@ public class AccountTests
         {
             table[(i + 1).ToString()] = new ArrayList { config[i], config[i + 1] };
         }
-        ConfigManager.inst.BuildDB("game_config", table);
+        ConfigManager.inst.DB_GameConfig = new ConfigGameConfig();
+        ConfigManager.inst.DB_GameConfig.BuildDB(table);
         TestGame.Prefab<AccountManagementPopup>("Prefab/UI/Account/AccountManagementPopup");
         TestGame.Prefab<ChooseConfirmationBox>(UIManager.PrefabRoot + UIManager.ConfirmationBoxPath);
     }

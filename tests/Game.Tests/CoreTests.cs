@@ -9,11 +9,15 @@ using Xunit;
 public class CoreTests
 {
     [Fact]
-    public void StartRunsLogoStageOnceAndTheGameIsUp()
+    public void StartRunsLogoStageOnceLoadsTheShippedTablesAndTheGameIsUp()
     {
         GameServer server = TestGame.Start();
         Assert.True(GameEngine.IsAvailable);
-        Assert.Equal(new[] { "LogoState", "Login" }, Preloader.stagesRun);
+        Assert.Equal(new[] { "LogoState", "LoadConfigState", "Login" }, Preloader.stagesRun);
+        Assert.Equal(1000, ConfigManager.inst.DB_Gift_Level.GetDataByLevel(2).Total_Gift_Value);
+        Assert.Equal(500, ConfigManager.inst.DB_Gift_Type.GetData(2).Gift_Points);
+        Assert.Equal("1h Speed Up", ConfigManager.inst.DB_Items.GetItem(3001).LocName);
+        Assert.Equal("1", ConfigManager.inst.DB_GameConfig.GetData("kingsgroup_bind_reward").ValueString);
         Assert.Single(server.requests);
         Assert.Equal(TestGame.Uid, PlayerData.inst.uid);
         Assert.Equal(TestGame.AllianceId, PlayerData.inst.allianceId);

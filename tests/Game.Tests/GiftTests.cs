@@ -15,11 +15,6 @@ public class GiftTests
     private static GameServer Start(params Hashtable[] gifts)
     {
         GameServer server = TestGame.Start();
-        ConfigManager.inst.BuildDB("gift_type", ConfigTests.Table(new[] { "id", "gift_points" },
-            1, new object[] { "gift_wood", "100" }, 2, new object[] { "gift_gold", "500" }));
-        ConfigManager.inst.BuildDB("gift_level", ConfigTests.Table(new[] { "level", "total_gift_value" },
-            1, new object[] { "1", "0" }, 2, new object[] { "2", "1000" }, 3, new object[] { "3", "3000" }));
-        ConfigManager.inst.BuildDB("item", ConfigTests.Table(new[] { "id", "loc_name_id" }, 3001, new object[] { "speedup", "id_kingdom" }));
         ArrayList giftRows = new ArrayList(), userRows = new ArrayList();
         foreach (Hashtable gift in gifts)
         {
@@ -54,8 +49,8 @@ public class GiftTests
         Assert.Equal(new[] { 0f, -230f, -460f }, rows.Select(r => r.transform.localPosition.y));
         Assert.Equal(690, dlg.mContainer.height);
         Assert.Equal("[00AA00]Expires in: 00:00:05", rows[0].mDescription.text);
-        Assert.Equal("2 x Kingdom            +500 Gift Points", rows[1].mDescription.text);
-        Assert.Equal("1 x Kingdom            [dd0000]Expired!", rows[2].mDescription.text);
+        Assert.Equal("2 x 1h Speed Up            +500 Gift Points", rows[1].mDescription.text);
+        Assert.Equal("1 x 1h Speed Up            [dd0000]Expired!", rows[2].mDescription.text);
         Assert.False(dlg.mNoDataItem.activeSelf);
         Assert.True(dlg.mClearAllBtn.activeSelf);
 
@@ -97,7 +92,7 @@ public class GiftTests
 
         row.OnOpenBtnPressed();
         Assert.Equal(11, (int)server.requests.Last().postData["gift_id"]);
-        Assert.Equal("3 x Kingdom            +100 Gift Points", row.mDescription.text);
+        Assert.Equal("3 x 1h Speed Up            +100 Gift Points", row.mDescription.text);
         Assert.True(dlg.mClearAllBtn.activeSelf);
     }
 
