@@ -63,12 +63,11 @@ public class AllianceGiftsDlg : Dialog
 
     void RefreshGiftList()
     {
-        // Old rows are destroyed but _entries is never emptied, so the list keeps growing by the
-        // gift count on each refresh.
         for (int i = 0; i < _entries.Count; i++)
         {
             DestroyObject(_entries[i]);
         }
+        _entries.Clear();
 
         AllianceData allianceData = DBManager.inst.DB_Alliance.Get(PlayerData.inst.allianceId);
         int gift_level = ConfigManager.inst.DB_Gift_Level.GetLevelByPoints((int)allianceData.giftPoints);
@@ -133,10 +132,33 @@ public class AllianceGiftsDlg : Dialog
     public void OnClearGift(int giftID)
     {
         OnShowWait();
+        MessageHub.inst.GetPortByAction("Gift:clearAllianceGift").SendRequest(Utils.Hash("gift_id", giftID), (ret, data) =>
+        {
+            if (!ret)
+            {
+                OnHideWait();
+                return;
+            }
+            DBManager.inst.DB_AllianceGift.Remove(giftID);
+            DBManager.inst.DB_UserAllianceGift.Remove(giftID);
+            RefreshGiftList();
+        }, true);
     }
 
     public void OnClearAllBtnPressed()
     {
+        List<int> cleared = new List<int>();
+        foreach (AllianceGiftData data in DBManager.inst.DB_AllianceGift.Values)
+        {
+            if (DBManager.inst.DB_UserAllianceGift.Get(data.giftId).status != 1)
+            {
+                cleared.Add(data.giftId);
+            }
+        }
+        foreach (int giftID in cleared)
+        {
+            OnClearGift(giftID);
+        }
     }
 
     /// <summary>

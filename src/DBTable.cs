@@ -32,6 +32,11 @@ public class DBTable<T> where T : IDBRow, new()
         return data;
     }
 
+    public void Remove(long key)
+    {
+        datas.Remove(key);
+    }
+
     public Action UpdateDatas(ArrayList rows)
     {
         List<T> changed = new List<T>();

@@ -13,6 +13,12 @@ public class UIGrid : MonoBehaviour
     public float cellWidth = 200f;
     public float cellHeight = 200f;
 
+    // As NGUI's grid, it lays out its children when it starts.
+    private void Start()
+    {
+        Reposition();
+    }
+
     public void Reposition()
     {
         int index = 0;

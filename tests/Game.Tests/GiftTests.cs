@@ -63,6 +63,44 @@ public class GiftTests
         Assert.Equal(4, dlg.GetComponentsInChildren<AllianceGiftItem>().Length);
     }
 
+    private static AllianceGiftItem RowOf(AllianceGiftsDlg dlg, string description)
+    {
+        return dlg.GetComponentsInChildren<AllianceGiftItem>().Single(r => r.mDescription.text.Contains(description));
+    }
+
+    [Fact]
+    public void ClearDropsThatGiftAfterTheReplyAndARefusalKeepsIt()
+    {
+        GameServer server = Start(Gift(11, 1, 60, 1), Gift(12, 2, 60, 2, 2), Gift(13, 1, -60, 3, 1));
+        AllianceGiftsDlg dlg = Open();
+        server.SetReply("Gift:clearAllianceGift", true, null);
+        RowOf(dlg, "+500").OnClearBtnPressed();
+        Assert.Equal("Gift:clearAllianceGift", server.requests.Last().action);
+        Assert.Equal(12, (int)server.requests.Last().postData["gift_id"]);
+        Assert.Equal(2, dlg.GetComponentsInChildren<AllianceGiftItem>().Length);
+        Assert.Null(DBManager.inst.DB_UserAllianceGift.Get(12));
+        Assert.False(dlg.mPleaseWaitDlg.activeSelf);
+
+        server.SetReply("Gift:clearAllianceGift", false, null);
+        RowOf(dlg, "Expired!").OnClearBtnPressed();
+        Assert.Equal(13, (int)server.requests.Last().postData["gift_id"]);
+        Assert.Equal(2, dlg.GetComponentsInChildren<AllianceGiftItem>().Length);
+        Assert.False(dlg.mPleaseWaitDlg.activeSelf);
+    }
+
+    [Fact]
+    public void ClearAllClearsEveryGiftNoLongerUnopened()
+    {
+        GameServer server = Start(Gift(11, 1, 60, 1), Gift(12, 2, 60, 2, 2), Gift(13, 1, -60, 3, 1));
+        AllianceGiftsDlg dlg = Open();
+        server.SetReply("Gift:clearAllianceGift", true, null);
+        dlg.OnClearAllBtnPressed();
+        Assert.Equal(new[] { 12, 13 }, server.requests.Where(r => r.action == "Gift:clearAllianceGift")
+            .Select(r => (int)r.postData["gift_id"]).OrderBy(id => id));
+        AllianceGiftItem row = Assert.Single(dlg.GetComponentsInChildren<AllianceGiftItem>());
+        Assert.True(row.mOpenBtn.activeSelf);
+    }
+
     [Fact]
     public void NoGiftsShowsNoDataAndNoClearAll()
     {
