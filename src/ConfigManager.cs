@@ -23,6 +23,10 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigMerlinTrialsGroup DB_MerlinTrialsGroup = new ConfigMerlinTrialsGroup();
+    public ConfigMerlinTrialsMain DB_MerlinTrialsMain = new ConfigMerlinTrialsMain();
+    public ConfigMerlinTrialsLayer DB_MerlinTrialsLayer = new ConfigMerlinTrialsLayer();
+    public ConfigProperties DB_Properties = new ConfigProperties();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -43,6 +47,10 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "merlin_trials_group", DB_MerlinTrialsGroup.BuildDB },
+            { "merlin_trials_main", DB_MerlinTrialsMain.BuildDB },
+            { "merlin_trials_layer", DB_MerlinTrialsLayer.BuildDB },
+            { "properties", DB_Properties.BuildDB },
         };
     }
 

@@ -10,7 +10,7 @@ public class DBManager
 {
     public static DBManager inst = new DBManager();
 
-    public DBTable<UserData> DB_User = new DBTable<UserData>("uid");
+    public DBUserTable DB_User = new DBUserTable();
     public DBTable<AllianceData> DB_Alliance = new DBTable<AllianceData>("alliance_id");
     public DBTable<CityData> DB_City = new DBTable<CityData>("uid");
     public DBTable<AllianceGiftData> DB_AllianceGift = new DBTable<AllianceGiftData>("gift_id");

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public static class PlayerPrefsEx
 {
-    public static string GetStringByUid(string key, string defaultValue = null)
+    public static string GetStringByUid(string key, string defaultValue = "")
     {
         return PlayerPrefs.GetString(key + "_" + PlayerData.inst.uid, defaultValue);
     }

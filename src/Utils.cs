@@ -156,4 +156,16 @@ public static class Utils
         DB.DatabaseTools.UpdateData(data, key, ref value);
         return value;
     }
+
+    /// <summary>
+    /// A benefit value as shown: 0.15 as a percent reads "+15%", 500 as an integer "+500".
+    /// </summary>
+    public static string GetBenefitValueString(PropertyDefinition.FormatType format, double value)
+    {
+        if (format == PropertyDefinition.FormatType.Percent)
+        {
+            return (value * 100).ToString("+0.##;-0.##", CultureInfo.InvariantCulture) + "%";
+        }
+        return Math.Round(value).ToString("+0;-0", CultureInfo.InvariantCulture);
+    }
 }

@@ -167,6 +167,11 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
+                    // Only serialized fields are copied; the others keep the new object's own values.
+                    if (field.IsInitOnly || field.IsNotSerialized || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)))
+                    {
+                        continue;
+                    }
                     object value = field.GetValue(from);
                     Object target;
                     if (value is Object && map.TryGetValue((Object)value, out target))

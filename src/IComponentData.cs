@@ -1,0 +1,6 @@
+/// <summary>
+/// The data a ComponentRenderBase is fed with.
+/// </summary>
+public interface IComponentData
+{
+}
