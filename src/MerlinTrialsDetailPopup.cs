@@ -251,12 +251,11 @@ public class MerlinTrialsDetailPopup : UI.Popup
         ColorUtility.TryParseHtmlString(groupInfo.backgroundColor, out color);
         _backgroundColor.color = color;
 
-        // The old effect is deleted but the field is not reset. When the new day is not the
-        // current one, _vfx still refers to the deleted effect.
         if (_vfx != null)
         {
             _vfx.Stop();
             VfxManager.Instance.Delete(_vfx);
+            _vfx = null;
         }
         if (MerlinTrialsHelper.inst._dailyInfos[mCurrentIndex].day == MerlinTrialsHelper.inst.Day)
         {
