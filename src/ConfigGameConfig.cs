@@ -52,4 +52,17 @@ public class ConfigGameConfig
 		datas.TryGetValue (key, out data);
 		return data;
 	}
+
+	// The entry's value as a number; the default when absent or not a number
+	public long GetLongValue(string key, long defaultValue){
+		return (long)GetDoubleValue (key, defaultValue);
+	}
+
+	public double GetDoubleValue(string key, double defaultValue){
+		GameConfigInfo data = GetData (key);
+		double value;
+		if (data == null || !double.TryParse (data.ValueString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+			return defaultValue;
+		return value;
+	}
 }

@@ -23,6 +23,7 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigScoreRewards DB_WonderScoreRewards = new ConfigScoreRewards();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -43,6 +44,7 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "wonder_score_rewards", DB_WonderScoreRewards.BuildDB },
         };
     }
 

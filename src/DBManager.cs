@@ -15,6 +15,9 @@ public class DBManager
     public DBTable<CityData> DB_City = new DBTable<CityData>("uid");
     public DBTable<AllianceGiftData> DB_AllianceGift = new DBTable<AllianceGiftData>("gift_id");
     public DBTable<UserAllianceGiftData> DB_UserAllianceGift = new DBTable<UserAllianceGiftData>("gift_id");
+    public DBTable<DB.WonderData> DB_Wonder = new DBTable<DB.WonderData>("world_id");
+    public DBWonderTowerTable DB_WonderTower = new DBWonderTowerTable();
+    public DBMarchTable DB_March = new DBMarchTable();
 
     private Dictionary<string, Func<ArrayList, Action>> tables;
 
@@ -27,6 +30,9 @@ public class DBManager
             { "city", DB_City.UpdateDatas },
             { "alliance_gift", DB_AllianceGift.UpdateDatas },
             { "user_alliance_gift", DB_UserAllianceGift.UpdateDatas },
+            { "wonder", DB_Wonder.UpdateDatas },
+            { "wonder_tower", DB_WonderTower.UpdateDatas },
+            { "march", DB_March.UpdateDatas },
         };
     }
 

@@ -18,6 +18,7 @@ public class KingdomItemRenderer : MonoBehaviour
     public void SetData(KingdomWarActivityData.KingdomInfo info)
     {
         _info = info;
+        _timer = 0;
         kindomName.text = _info.KingdomName;
         remainTime.text = _info.GetContent();
         // The text is set even while hidden; Process rewrites it every second.

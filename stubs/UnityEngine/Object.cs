@@ -115,7 +115,7 @@ namespace UnityEngine
             return ReferenceEquals(obj, null) || obj.destroyed;
         }
 
-        // Copies the tree built as an asset (no messages), re-points references, then makes it a scene object.
+        // Copies the tree built as an asset (no messages), re-points references (arrays of them too), then makes it a scene object.
         private static GameObject CloneTree(GameObject original, out Dictionary<Object, Object> map)
         {
             map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -172,6 +172,18 @@ namespace UnityEngine
                     if (value is Object && map.TryGetValue((Object)value, out target))
                     {
                         value = target;
+                    }
+                    else if (value is Object[])
+                    {
+                        Object[] items = (Object[])((Object[])value).Clone();
+                        for (int i = 0; i < items.Length; i++)
+                        {
+                            if (!ReferenceEquals(items[i], null) && map.TryGetValue(items[i], out target))
+                            {
+                                items[i] = target;
+                            }
+                        }
+                        value = items;
                     }
                     field.SetValue(to, value);
                 }

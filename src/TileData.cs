@@ -1,0 +1,17 @@
+using DB;
+
+/// <summary>
+/// A tile of the world map: where it is, its id, what stands on it and that site's record.
+/// </summary>
+public class TileData
+{
+    public TileType TileType;
+    public WonderTowerData WonderTowerData;
+    public WonderData WonderData;
+    public Coordinate Location;
+    public long TileID;
+
+    public TileData()
+    {
+    }
+}
