@@ -29,7 +29,7 @@ public class AllianceWarFightCompleteState : AllianceWarBaseState
 
     /// <summary>
     /// Group rows are built from the data held at Show time; with requestData they are built again
-    /// when the reply arrives, so rows can appear twice until Hide clears them.
+    /// when the reply arrives, replacing the earlier rows.
     /// </summary>
     public override void Show(bool requestData)
     {
@@ -68,6 +68,7 @@ public class AllianceWarFightCompleteState : AllianceWarBaseState
 
     private void RefreshGroupingDatas()
     {
+        ClearData();
         if (null != allianceWarData.HistoryGroupDataList)
         {
             for (int i = 0; i < allianceWarData.HistoryGroupDataList.Count; i++)

@@ -23,6 +23,10 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigAllianceWarRewards DB_AllianceWarRewards = new ConfigAllianceWarRewards();
+    public ConfigAnniversary2RankRewards DB_Anniversary2RankRewards = new ConfigAnniversary2RankRewards();
+    public ConfigScoreRewards DB_AllianceWarScoreReward = new ConfigScoreRewards();
+    public ConfigAnniversary2ScoreRewards DB_Anniversary2ScoreRewards = new ConfigAnniversary2ScoreRewards();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -43,6 +47,10 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "alliance_war_rewards", DB_AllianceWarRewards.BuildDB },
+            { "anniversary2_rank_rewards", DB_Anniversary2RankRewards.BuildDB },
+            { "alliance_war_score_reward", DB_AllianceWarScoreReward.BuildDB },
+            { "anniversary2_score_rewards", DB_Anniversary2ScoreRewards.BuildDB },
         };
     }
 

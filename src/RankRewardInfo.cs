@@ -1,0 +1,8 @@
+/// <summary>
+/// A rank reward row; RoundType ties it to a round.
+/// </summary>
+public class RankRewardInfo
+{
+    public string ID;
+    public int RoundType;
+}
