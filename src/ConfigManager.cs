@@ -23,6 +23,10 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigParliament DB_Parliament = new ConfigParliament();
+    public ConfigParliamentHero DB_ParliamentHero = new ConfigParliamentHero();
+    public ConfigParliamentSuitGroup DB_ParliamentSuitGroup = new ConfigParliamentSuitGroup();
+    public ConfigProperties DB_Properties = new ConfigProperties();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -43,6 +47,10 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "parliament", DB_Parliament.BuildDB },
+            { "parliament_hero", DB_ParliamentHero.BuildDB },
+            { "parliament_suit_group", DB_ParliamentSuitGroup.BuildDB },
+            { "properties", DB_Properties.BuildDB },
         };
     }
 

@@ -15,6 +15,7 @@ public class DBManager
     public DBTable<CityData> DB_City = new DBTable<CityData>("uid");
     public DBTable<AllianceGiftData> DB_AllianceGift = new DBTable<AllianceGiftData>("gift_id");
     public DBTable<UserAllianceGiftData> DB_UserAllianceGift = new DBTable<UserAllianceGiftData>("gift_id");
+    public DBLegendCardTable DB_LegendCard = new DBLegendCardTable();
 
     private Dictionary<string, Func<ArrayList, Action>> tables;
 
@@ -27,6 +28,7 @@ public class DBManager
             { "city", DB_City.UpdateDatas },
             { "alliance_gift", DB_AllianceGift.UpdateDatas },
             { "user_alliance_gift", DB_UserAllianceGift.UpdateDatas },
+            { "legend_card", DB_LegendCard.UpdateDatas },
         };
     }
 

@@ -46,17 +46,15 @@ public class GameObjectPool
         }
     }
 
+    /// <summary>
+    /// Destroys the copies waiting in the pool; copies still in use stay and may be released later.
+    /// </summary>
     public void Clear()
     {
-        foreach (GameObject go in used)
-        {
-            Object.Destroy(go);
-        }
         foreach (GameObject go in free)
         {
             Object.Destroy(go);
         }
-        used.Clear();
         free.Clear();
     }
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// A council post.
+/// </summary>
+public class ParliamentInfo
+{
+    public string Name;
+}
