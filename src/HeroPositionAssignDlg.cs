@@ -214,8 +214,8 @@ public class HeroPositionAssignDlg : Dialog
             _itemPool.Release(go);
         }
         _itemDict.Clear();
-        // The pool is shared by the slots and the benefit rows, so clearing it here also affects
-        // rows that ClearBenefitData releases later.
+        // The pool is shared by the slots and the benefit rows; clearing it destroys only the
+        // released slots, and the benefit rows in use stay until ClearBenefitData releases them.
         _itemPool.Clear();
         _legendCardData = null;
     }
