@@ -27,6 +27,10 @@ public class ConfigManager
     public ConfigAnniversary2RankRewards DB_Anniversary2RankRewards = new ConfigAnniversary2RankRewards();
     public ConfigScoreRewards DB_AllianceWarScoreReward = new ConfigScoreRewards();
     public ConfigAnniversary2ScoreRewards DB_Anniversary2ScoreRewards = new ConfigAnniversary2ScoreRewards();
+    public ConfigParliament DB_Parliament = new ConfigParliament();
+    public ConfigParliamentHero DB_ParliamentHero = new ConfigParliamentHero();
+    public ConfigParliamentSuitGroup DB_ParliamentSuitGroup = new ConfigParliamentSuitGroup();
+    public ConfigProperties DB_Properties = new ConfigProperties();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -51,6 +55,10 @@ public class ConfigManager
             { "anniversary2_rank_rewards", DB_Anniversary2RankRewards.BuildDB },
             { "alliance_war_score_reward", DB_AllianceWarScoreReward.BuildDB },
             { "anniversary2_score_rewards", DB_Anniversary2ScoreRewards.BuildDB },
+            { "parliament", DB_Parliament.BuildDB },
+            { "parliament_hero", DB_ParliamentHero.BuildDB },
+            { "parliament_suit_group", DB_ParliamentSuitGroup.BuildDB },
+            { "properties", DB_Properties.BuildDB },
         };
     }
 

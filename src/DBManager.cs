@@ -17,6 +17,7 @@ public class DBManager
     public DBTable<UserAllianceGiftData> DB_UserAllianceGift = new DBTable<UserAllianceGiftData>("gift_id");
     public DBAllianceFortressTable DB_AllianceFortress = new DBAllianceFortressTable();
     public DBAllianceTempleTable DB_AllianceTemple = new DBAllianceTempleTable();
+    public DBLegendCardTable DB_LegendCard = new DBLegendCardTable();
 
     private Dictionary<string, Func<ArrayList, Action>> tables;
 
@@ -31,6 +32,7 @@ public class DBManager
             { "user_alliance_gift", DB_UserAllianceGift.UpdateDatas },
             { "alliance_fortress", DB_AllianceFortress.UpdateDatas },
             { "alliance_temple", DB_AllianceTemple.UpdateDatas },
+            { "legend_card", DB_LegendCard.UpdateDatas },
         };
     }
 
