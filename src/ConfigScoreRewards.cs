@@ -2,51 +2,42 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// A score reward table, listed in the order of the rows' internal ids.
+/// Score rewards (columns id, score_req, round_type), in RewardInfoList; first row per internal
+/// id wins.
 /// </summary>
 public class ConfigScoreRewards
 {
-	private Dictionary<int, ScoreRewardInfo> datas = new Dictionary<int, ScoreRewardInfo> ();
+    public List<ScoreRewardInfo> RewardInfoList = new List<ScoreRewardInfo>();
+    private HashSet<int> internalIds = new HashSet<int>();
 
-	public List<ScoreRewardInfo> RewardInfoList = new List<ScoreRewardInfo> ();
+    public void BuildDB(object res)
+    {
+        Hashtable _res = res as Hashtable;
+        ArrayList headers = _res == null ? null : _res["headers"] as ArrayList;
+        if (headers == null)
+        {
+            D.error("The Config({0}) load error ; res or its headers not exsit", GetType());
+            return;
+        }
 
-	public void BuildDB(object res)
-	{
-		Hashtable _res = (res as Hashtable);
-		if (_res == null) {
-			D.error ("The Config({0}) load error ; res is not a hashtable or not exsit", this.GetType ());
-			return;
-		}
+        int columnid = ConfigManager.GetIndex(headers, "id");
+        int columnscore_req = ConfigManager.GetIndex(headers, "score_req");
+        int columnround_type = ConfigManager.GetIndex(headers, "round_type");
 
-		ArrayList headers = _res ["headers"] as ArrayList;
-		if (headers == null) {
-			D.error ("The Config({0}) load error ; headers is not a hashtable or not exsit", this.GetType ());
-			return;
-		}
-
-		int columnid = ConfigManager.GetIndex (headers, "id");
-		int columnscore_req = ConfigManager.GetIndex (headers, "score_req");
-
-		_res.Remove ("headers");
-
-		foreach (object key in _res.Keys) {
-			ScoreRewardInfo data = new ScoreRewardInfo ();
-			if (!int.TryParse (key.ToString (), out data.InternalID))
-				continue;
-
-			ArrayList _attrData = _res [key] as ArrayList;
-			if (_attrData == null)
-				continue;
-
-			data.ID = ConfigManager.GetString (_attrData, columnid);
-			data.ScoreReq = (long)ConfigManager.GetDouble (_attrData, columnscore_req);
-
-			if (!datas.ContainsKey (data.InternalID)) {
-				datas.Add (data.InternalID, data);
-				RewardInfoList.Add (data);
-				ConfigManager.inst.AddData (data.InternalID, data);
-			}
-		}
-		RewardInfoList.Sort ((a, b) => a.InternalID.CompareTo (b.InternalID));
-	}
+        foreach (DictionaryEntry entry in _res)
+        {
+            int internalId;
+            ArrayList row = entry.Value as ArrayList;
+            if (!int.TryParse(entry.Key.ToString(), out internalId) || row == null || !internalIds.Add(internalId))
+            {
+                continue;
+            }
+            ScoreRewardInfo info = new ScoreRewardInfo();
+            info.ID = ConfigManager.GetString(row, columnid);
+            info.ScoreReq = (long)ConfigManager.GetDouble(row, columnscore_req);
+            info.RoundType = ConfigManager.GetInt(row, columnround_type);
+            RewardInfoList.Add(info);
+            ConfigManager.inst.AddData(internalId, info);
+        }
+    }
 }

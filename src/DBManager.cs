@@ -15,6 +15,9 @@ public class DBManager
     public DBTable<CityData> DB_City = new DBTable<CityData>("uid");
     public DBTable<AllianceGiftData> DB_AllianceGift = new DBTable<AllianceGiftData>("gift_id");
     public DBTable<UserAllianceGiftData> DB_UserAllianceGift = new DBTable<UserAllianceGiftData>("gift_id");
+    public DBAllianceFortressTable DB_AllianceFortress = new DBAllianceFortressTable();
+    public DBAllianceTempleTable DB_AllianceTemple = new DBAllianceTempleTable();
+    public DBLegendCardTable DB_LegendCard = new DBLegendCardTable();
     public DBTable<DB.WonderData> DB_Wonder = new DBTable<DB.WonderData>("world_id");
     public DBWonderTowerTable DB_WonderTower = new DBWonderTowerTable();
     public DBMarchTable DB_March = new DBMarchTable();
@@ -30,6 +33,9 @@ public class DBManager
             { "city", DB_City.UpdateDatas },
             { "alliance_gift", DB_AllianceGift.UpdateDatas },
             { "user_alliance_gift", DB_UserAllianceGift.UpdateDatas },
+            { "alliance_fortress", DB_AllianceFortress.UpdateDatas },
+            { "alliance_temple", DB_AllianceTemple.UpdateDatas },
+            { "legend_card", DB_LegendCard.UpdateDatas },
             { "wonder", DB_Wonder.UpdateDatas },
             { "wonder_tower", DB_WonderTower.UpdateDatas },
             { "march", DB_March.UpdateDatas },

@@ -1,9 +1,9 @@
 /// <summary>
-/// A score reward: its id and the score it asks for.
+/// A score reward: claimable once the score is above ScoreReq; RoundType ties it to a round.
 /// </summary>
 public class ScoreRewardInfo
 {
-    public int InternalID;
     public string ID;
     public long ScoreReq;
+    public int RoundType;
 }

@@ -10,14 +10,11 @@ public class WonderTests
 {
     private const long now = TestGame.StartTime;
 
-    // The player (alliance 77 "Lions") lives in kingdom 12; the tables are DB rows.
+    // The player (alliance 77 "Lions") lives in kingdom 12; the tables are DB rows. The shipped game
+    // config holds the minimum hold of 3600 and the benefit rates 0.1 for two sites, 0.2 for three.
     private static GameServer Start(params object[] tables)
     {
         GameServer server = TestGame.Start();
-        ConfigManager.inst.BuildDB("game_config", ConfigTests.Table(new[] { "id", "value" }, 9101, new object[] { "wonder_defense_benefit_valuable_time", "3600" },
-            9102, new object[] { "wonder_benefit_increase_rate_2", "0.1" }, 9103, new object[] { "wonder_benefit_increase_rate_3", "0.2" }));
-        ConfigManager.inst.BuildDB("wonder_score_rewards", ConfigTests.Table(new[] { "id", "score_req" }, 7001, new object[] { "wonder_score_reward_1", 1000 },
-            7002, new object[] { "wonder_score_reward_2", 5000 }, 7003, new object[] { "wonder_score_reward_3", 20000 }));
         Hashtable payload = new Hashtable
         {
             { "user", new ArrayList { Utils.Hash("uid", TestGame.Uid, "world_id", 12) } },
