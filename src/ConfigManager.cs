@@ -23,10 +23,18 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigAllianceWarRewards DB_AllianceWarRewards = new ConfigAllianceWarRewards();
+    public ConfigAnniversary2RankRewards DB_Anniversary2RankRewards = new ConfigAnniversary2RankRewards();
+    public ConfigScoreRewards DB_AllianceWarScoreReward = new ConfigScoreRewards();
+    public ConfigAnniversary2ScoreRewards DB_Anniversary2ScoreRewards = new ConfigAnniversary2ScoreRewards();
+    public ConfigParliament DB_Parliament = new ConfigParliament();
+    public ConfigParliamentHero DB_ParliamentHero = new ConfigParliamentHero();
+    public ConfigParliamentSuitGroup DB_ParliamentSuitGroup = new ConfigParliamentSuitGroup();
+    public ConfigProperties DB_Properties = new ConfigProperties();
+    public ConfigScoreRewards DB_WonderScoreRewards = new ConfigScoreRewards();
     public ConfigMerlinTrialsGroup DB_MerlinTrialsGroup = new ConfigMerlinTrialsGroup();
     public ConfigMerlinTrialsMain DB_MerlinTrialsMain = new ConfigMerlinTrialsMain();
     public ConfigMerlinTrialsLayer DB_MerlinTrialsLayer = new ConfigMerlinTrialsLayer();
-    public ConfigProperties DB_Properties = new ConfigProperties();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -47,10 +55,18 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "alliance_war_rewards", DB_AllianceWarRewards.BuildDB },
+            { "anniversary2_rank_rewards", DB_Anniversary2RankRewards.BuildDB },
+            { "alliance_war_score_reward", DB_AllianceWarScoreReward.BuildDB },
+            { "anniversary2_score_rewards", DB_Anniversary2ScoreRewards.BuildDB },
+            { "parliament", DB_Parliament.BuildDB },
+            { "parliament_hero", DB_ParliamentHero.BuildDB },
+            { "parliament_suit_group", DB_ParliamentSuitGroup.BuildDB },
+            { "properties", DB_Properties.BuildDB },
+            { "wonder_score_rewards", DB_WonderScoreRewards.BuildDB },
             { "merlin_trials_group", DB_MerlinTrialsGroup.BuildDB },
             { "merlin_trials_main", DB_MerlinTrialsMain.BuildDB },
             { "merlin_trials_layer", DB_MerlinTrialsLayer.BuildDB },
-            { "properties", DB_Properties.BuildDB },
         };
     }
 

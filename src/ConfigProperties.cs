@@ -1,73 +1,85 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using I2.Loc;
 
 /// <summary>
-/// Benefit properties, found by their full id; the server names them by their short key.
+/// The benefit properties, by internal id or by full id; the server names them by their short
+/// key. The "format" column reads "percent" for percent values.
 /// </summary>
 public class ConfigProperties
 {
-	private Dictionary<string, PropertyDefinition> dicById = new Dictionary<string, PropertyDefinition> ();
-	private Dictionary<string, string> idByShortKey = new Dictionary<string, string> ();
+    private Dictionary<long, PropertyDefinition> datas = new Dictionary<long, PropertyDefinition>();
+    private Dictionary<string, PropertyDefinition> dicById = new Dictionary<string, PropertyDefinition>();
+    private Dictionary<string, string> idByShortKey = new Dictionary<string, string>();
 
-	public void BuildDB(object res)
-	{
-		Hashtable _res = (res as Hashtable);
-		if (_res == null) {
-			D.error ("The Config({0}) load error ; res is not a hashtable or not exsit", this.GetType ());
-			return;
-		}
+    public void BuildDB(object res)
+    {
+        Hashtable _res = res as Hashtable;
+        ArrayList headers = _res == null ? null : _res["headers"] as ArrayList;
+        if (headers == null)
+        {
+            D.error("The Config({0}) load error ; res or its headers missing", GetType());
+            return;
+        }
+        int columnid = ConfigManager.GetIndex(headers, "id");
+        int columnshort_key = ConfigManager.GetIndex(headers, "short_key");
+        int columnloc_name_id = ConfigManager.GetIndex(headers, "loc_name_id");
+        int columnpriority = ConfigManager.GetIndex(headers, "priority");
+        int columnformat = ConfigManager.GetIndex(headers, "format");
+        _res.Remove("headers");
+        foreach (object key in _res.Keys)
+        {
+            int internalId;
+            ArrayList row = _res[key] as ArrayList;
+            if (!int.TryParse(key.ToString(), out internalId) || row == null || datas.ContainsKey(internalId))
+            {
+                continue;
+            }
+            PropertyDefinition data = new PropertyDefinition();
+            data.Name = ScriptLocalization.Get(ConfigManager.GetString(row, columnloc_name_id), true);
+            data.Priority = ConfigManager.GetInt(row, columnpriority);
+            data.Format = ConfigManager.GetString(row, columnformat) == "percent" ? PropertyDefinition.FormatType.Percent : PropertyDefinition.FormatType.Value;
+            datas.Add(internalId, data);
+            string id = ConfigManager.GetString(row, columnid);
+            dicById.TryAdd(id, data);
+            string shortKey = ConfigManager.GetString(row, columnshort_key);
+            if (shortKey != string.Empty)
+            {
+                idByShortKey.TryAdd(shortKey, id);
+            }
+            ConfigManager.inst.AddData(internalId, data);
+        }
+    }
 
-		ArrayList headers = _res ["headers"] as ArrayList;
-		if (headers == null) {
-			D.error ("The Config({0}) load error ; headers is not a hashtable or not exsit", this.GetType ());
-			return;
-		}
+    public PropertyDefinition this[long internalId]
+    {
+        get
+        {
+            PropertyDefinition data;
+            datas.TryGetValue(internalId, out data);
+            return data;
+        }
+    }
 
-		int columnid = ConfigManager.GetIndex (headers, "id");
-		int columnshort_key = ConfigManager.GetIndex (headers, "short_key");
-		int columnloc_name_id = ConfigManager.GetIndex (headers, "loc_name_id");
-		int columnpriority = ConfigManager.GetIndex (headers, "priority");
-		int columnformat = ConfigManager.GetIndex (headers, "format");
+    /// <summary>
+    /// The property of a full id; null when absent.
+    /// </summary>
+    public PropertyDefinition this[string id]
+    {
+        get
+        {
+            PropertyDefinition data;
+            dicById.TryGetValue(id, out data);
+            return data;
+        }
+    }
 
-		_res.Remove ("headers");
-
-		foreach (object key in _res.Keys) {
-			int internalId;
-			if (!int.TryParse (key.ToString (), out internalId))
-				continue;
-
-			ArrayList _attrData = _res [key] as ArrayList;
-			string id = ConfigManager.GetString (_attrData, columnid);
-			if (_attrData == null || dicById.ContainsKey (id))
-				continue;
-
-			PropertyDefinition data = new PropertyDefinition ();
-			data.Name = ScriptLocalization.Get (ConfigManager.GetString (_attrData, columnloc_name_id), true);
-			data.Priority = ConfigManager.GetInt (_attrData, columnpriority);
-			Enum.TryParse (ConfigManager.GetString (_attrData, columnformat), true, out data.Format);
-
-			dicById.Add (id, data);
-			string shortKey = ConfigManager.GetString (_attrData, columnshort_key);
-			if (shortKey != string.Empty)
-				idByShortKey.TryAdd (shortKey, id);
-			ConfigManager.inst.AddData (internalId, data);
-		}
-	}
-
-	// Get the property by its full id; null when absent
-	public PropertyDefinition this[string id]{
-		get{
-			PropertyDefinition data;
-			dicById.TryGetValue (id, out data);
-			return data;
-		}
-	}
-
-	// The full id of a short key; "" when unknown
-	public string GetIDByShortKey(string shortKey){
-		string id;
-		return idByShortKey.TryGetValue (shortKey, out id) ? id : string.Empty;
-	}
+    /// <summary>
+    /// The full id of a short key; "" when unknown.
+    /// </summary>
+    public string GetIDByShortKey(string shortKey)
+    {
+        string id;
+        return idByShortKey.TryGetValue(shortKey, out id) ? id : string.Empty;
+    }
 }

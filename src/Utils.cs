@@ -158,14 +158,10 @@ public static class Utils
     }
 
     /// <summary>
-    /// A benefit value as shown: 0.15 as a percent reads "+15%", 500 as an integer "+500".
+    /// A benefit value as shown, with its sign: 0.15 in percent reads "+15%".
     /// </summary>
     public static string GetBenefitValueString(PropertyDefinition.FormatType format, double value)
     {
-        if (format == PropertyDefinition.FormatType.Percent)
-        {
-            return (value * 100).ToString("+0.##;-0.##", CultureInfo.InvariantCulture) + "%";
-        }
-        return Math.Round(value).ToString("+0;-0", CultureInfo.InvariantCulture);
+        return new PropertyDefinition { Format = format }.ConvertToDisplayString(value, false, true);
     }
 }

@@ -235,7 +235,7 @@ public class MerlinTests
     {
         GameServer server = Start();
         server.SetReply("Merlin:getBenefit", true, Utils.Hash("benefits", Utils.Hash(
-            "dragon", Utils.Hash("attack", "0.1", "health", "0.25", "load", "0", "speed", "5"), "equipment", new Hashtable())));
+            "dragon", Utils.Hash("attack", "0.1", "defense", "0.25", "march_size", "0", "speed", "5"), "equipment", new Hashtable())));
         DetailPrefab();
         UIManager.inst.OpenPopup("MerlinTrials/TrialDetailsPopup", new MerlinTrialsDetailPopup.Parameter { index = 1 });
         MerlinTrialsDetailPopup popup = TestGame.Screen<MerlinTrialsDetailPopup>();
@@ -243,7 +243,7 @@ public class MerlinTests
         Transform table = popup._table.transform;
         Assert.Equal(3, table.childCount);
         Assert.Equal("Military", table.GetChild(0).GetComponent<UILabel>().text);
-        Assert.Equal(new[] { "Troop Health", "+25%", "Troop Attack", "+10%" }, new[] { 1, 2 }.SelectMany(i =>
+        Assert.Equal(new[] { "Troop Defense", "+25%", "Troop Attack", "+10%" }, new[] { 1, 2 }.SelectMany(i =>
             new[] { Label(table.GetChild(i), "nameLabel"), Label(table.GetChild(i), "valueLabel") }));
         Assert.Equal(9, popup._texture.transform.FindChild("Prefab/VFX/fx_trial_dragon_detail").gameObject.layer);
         Assert.True(popup._larrow.activeSelf && popup._rarrow.activeSelf);
