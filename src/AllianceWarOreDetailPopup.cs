@@ -178,7 +178,7 @@ public class AllianceWarOreDetailPopup : UI.Popup
 		// never holds two sets at once.
 		for (int i = 0; i < _allDefenderBenefit.Count; i++)
 		{
-			_allDefenderBenefit[i].gameObject.SetActive(true);
+			_allDefenderBenefit[i].gameObject.SetActive(false);
 			_defenderBenefitItemPool.Release(_allDefenderBenefit[i].gameObject);
 		}
 		_allDefenderBenefit.Clear();
@@ -211,7 +211,6 @@ public class AllianceWarOreDetailPopup : UI.Popup
 	{
 		for (int i = 0; i < _allAttackeBenefit.Count; i++)
 		{
-			// Unlike the defender path, attacker items are deactivated before release.
 			_allAttackeBenefit[i].gameObject.SetActive(false);
 			_attackerBenefitItemPool.Release(_allAttackeBenefit[i].gameObject);
 		}

@@ -54,6 +54,7 @@ public class AllianceWarOreDistributionPopup : Popup
         base.OnShow(orgParam);
         AllianceWarOreDistributionPopup.Parameter param = orgParam as AllianceWarOreDistributionPopup.Parameter;
 
+        buildingInfoList.Clear();
         for (int i = 0; i < BUILDING_CATEGORIES.Count; ++i)
         {
             int category = BUILDING_CATEGORIES[i];
@@ -346,6 +347,7 @@ public class AllianceWarOreModel
         NotConstruct, //未建造
         Constructing, //建造中
         Constructed, //已建造
+        Empty,
     };
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Game config entries, found by their key (the "id" column).
@@ -51,5 +52,24 @@ public class ConfigGameConfig
 		GameConfigInfo data;
 		datas.TryGetValue (key, out data);
 		return data;
+	}
+
+	// The value of the key as a number; the default when absent or not a number
+	public double GetDoubleValue(string key, double defaultValue){
+		GameConfigInfo data = GetData (key);
+		double value;
+		if (data == null || !double.TryParse (data.ValueString, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+			return defaultValue;
+		return value;
+	}
+
+	public long GetLongValue(string key, long defaultValue){
+		return (long)GetDoubleValue (key, defaultValue);
+	}
+
+	// The value of the key as text; the default when absent
+	public string GetStringValue(string key, string defaultValue){
+		GameConfigInfo data = GetData (key);
+		return data != null ? data.ValueString : defaultValue;
 	}
 }

@@ -23,6 +23,9 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigProperties DB_Properties = new ConfigProperties();
+    public ConfigAllianceBuildings DB_AllianceBuildings = new ConfigAllianceBuildings();
+    public ConfigAllianceWarfareInitBenefit DB_AllianceWarfareInitBenefit = new ConfigAllianceWarfareInitBenefit();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -43,6 +46,9 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "property", DB_Properties.BuildDB },
+            { "alliance_building", DB_AllianceBuildings.BuildDB },
+            { "alliance_warfare_init_benefit", DB_AllianceWarfareInitBenefit.BuildDB },
         };
     }
 

@@ -13,4 +13,9 @@ public struct Coordinate
         X = x;
         Y = y;
     }
+
+    public override string ToString()
+    {
+        return string.Format("K:{0} X:{1} Y:{2}", K, X, Y);
+    }
 }

@@ -15,6 +15,8 @@ public class DBManager
     public DBTable<CityData> DB_City = new DBTable<CityData>("uid");
     public DBTable<AllianceGiftData> DB_AllianceGift = new DBTable<AllianceGiftData>("gift_id");
     public DBTable<UserAllianceGiftData> DB_UserAllianceGift = new DBTable<UserAllianceGiftData>("gift_id");
+    public DBAllianceFortressTable DB_AllianceFortress = new DBAllianceFortressTable();
+    public DBAllianceTempleTable DB_AllianceTemple = new DBAllianceTempleTable();
 
     private Dictionary<string, Func<ArrayList, Action>> tables;
 
@@ -27,6 +29,8 @@ public class DBManager
             { "city", DB_City.UpdateDatas },
             { "alliance_gift", DB_AllianceGift.UpdateDatas },
             { "user_alliance_gift", DB_UserAllianceGift.UpdateDatas },
+            { "alliance_fortress", DB_AllianceFortress.UpdateDatas },
+            { "alliance_temple", DB_AllianceTemple.UpdateDatas },
         };
     }
 

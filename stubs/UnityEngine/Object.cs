@@ -160,10 +160,11 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        // References into the copied tree point at the copies; serializable objects are copied in turn.
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
@@ -173,9 +174,22 @@ namespace UnityEngine
                     {
                         value = target;
                     }
+                    else if (value != null && IsSerializableClass(value.GetType()))
+                    {
+                        object copy = Activator.CreateInstance(value.GetType(), true);
+                        CopyFields(value, copy, map);
+                        value = copy;
+                    }
                     field.SetValue(to, value);
                 }
             }
+        }
+
+        // A class of the game's own marked [Serializable]: the engine stores it inside the component.
+        internal static bool IsSerializableClass(Type type)
+        {
+            return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly
+                && type.IsDefined(typeof(SerializableAttribute), false);
         }
     }
 }

@@ -22,12 +22,18 @@ namespace UnityEngine
                 return go;
             }
             Component component = go.AddComponent(componentType);
-            if (depth >= MaxDepth)
+            if (depth < MaxDepth)
             {
-                return go;
+                Fill(component, componentType, go, hints, depth);
             }
+            return go;
+        }
+
+        // Fills the serialized fields of a component, or of a serializable object it holds, with blank children of go.
+        private static void Fill(object target, Type type, GameObject go, IDictionary<string, Type> hints, int depth)
+        {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = componentType; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
@@ -59,16 +65,22 @@ namespace UnityEngine
                         child = Build(built, hints, depth + 1);
                         value = child.GetComponent(fieldType);
                     }
+                    else if (Object.IsSerializableClass(fieldType))
+                    {
+                        value = field.GetValue(target) ?? Activator.CreateInstance(fieldType, true);
+                        Fill(value, fieldType, go, hints, depth);
+                        field.SetValue(target, value);
+                        continue;
+                    }
                     else
                     {
                         continue;
                     }
                     child.name = field.Name;
                     child.transform.SetParent(go.transform);
-                    field.SetValue(component, value);
+                    field.SetValue(target, value);
                 }
             }
-            return go;
         }
     }
 }
