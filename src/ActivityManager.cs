@@ -1,21 +1,9 @@
 /// <summary>
-/// The running activities' data.
+/// Holds the activities' data. Made by the start.
 /// </summary>
 public class ActivityManager
 {
-    private static ActivityManager instance;
-
-    public static ActivityManager Intance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new ActivityManager();
-            }
-            return instance;
-        }
-    }
+    public static ActivityManager Intance;
 
     public AllianceWarActivityData allianceWar = new AllianceWarActivityData();
 }

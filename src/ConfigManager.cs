@@ -46,7 +46,7 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
-            { "property", DB_Properties.BuildDB },
+            { "properties", DB_Properties.BuildDB },
             { "alliance_building", DB_AllianceBuildings.BuildDB },
             { "alliance_warfare_init_benefit", DB_AllianceWarfareInitBenefit.BuildDB },
         };

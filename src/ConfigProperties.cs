@@ -31,8 +31,9 @@ public class ConfigProperties
 		_res.Remove ("headers");
 
 		foreach (object key in _res.Keys) {
+			int internalId;
 			PropertyDefinition data = new PropertyDefinition ();
-			if (!int.TryParse (key.ToString (), out data.InternalID))
+			if (!int.TryParse (key.ToString (), out internalId))
 				continue;
 
 			ArrayList _attrData = _res [key] as ArrayList;
@@ -43,9 +44,9 @@ public class ConfigProperties
 			data.Priority = ConfigManager.GetInt (_attrData, columnpriority);
 			Enum.TryParse (ConfigManager.GetString (_attrData, columnformat), true, out data.Format);
 
-			if (!datas.ContainsKey (data.InternalID)) {
-				datas.Add (data.InternalID, data);
-				ConfigManager.inst.AddData (data.InternalID, data);
+			if (!datas.ContainsKey (internalId)) {
+				datas.Add (internalId, data);
+				ConfigManager.inst.AddData (internalId, data);
 			}
 		}
 	}

@@ -1,23 +1,16 @@
 using DB;
 
 /// <summary>
-/// The alliance temples, by temple id; an alliance has one.
+/// The alliances' temples, keyed by alliance_id (one each).
 /// </summary>
 public class DBAllianceTempleTable : DBTable<AllianceTempleData>
 {
-    public DBAllianceTempleTable() : base("temple_id")
+    public DBAllianceTempleTable() : base("alliance_id")
     {
     }
 
     public AllianceTempleData GetByAllianceID(long allianceId)
     {
-        foreach (AllianceTempleData data in Values)
-        {
-            if (data.allianceId == allianceId)
-            {
-                return data;
-            }
-        }
-        return null;
+        return Get(allianceId);
     }
 }

@@ -22,6 +22,7 @@ public class GameEngine : MonoBehaviour
         PlayerData.inst = new PlayerData();
         NetApi.inst = new NetApi();
         UIManager.inst = new UIManager();
+        ActivityManager.Intance = new ActivityManager();
     }
 
     private void Start()

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Copies of one prefab, reused: a released copy waits, hidden under the root, for the next
-/// AddChild.
+/// Copies of one prefab, reused: a released copy waits, hidden under the root, for an AddChild;
+/// they come back in the order they were released, so a list drawn again keeps its order.
 /// </summary>
 public class GameObjectPool
 {
@@ -23,8 +23,8 @@ public class GameObjectPool
         GameObject go;
         if (free.Count > 0)
         {
-            go = free[free.Count - 1];
-            free.RemoveAt(free.Count - 1);
+            go = free[0];
+            free.RemoveAt(0);
             go.transform.SetParent(parent.transform);
         }
         else

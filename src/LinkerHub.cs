@@ -4,19 +4,7 @@
 /// </summary>
 public class LinkerHub
 {
-    private static LinkerHub instance;
-
-    public static LinkerHub Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new LinkerHub();
-            }
-            return instance;
-        }
-    }
+    public static LinkerHub Instance { get; } = new LinkerHub();
 
     public LPTile Tile { get; private set; }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -160,7 +161,9 @@ namespace UnityEngine
             return copy;
         }
 
-        // References into the copied tree point at the copies; serializable objects are copied in turn.
+        // Copies the serialized fields as the engine does (and the state behind a property, which the engine's
+        // widgets keep in serialized fields): references into the copied tree point at the copies, serializable
+        // objects are copied in turn; the other fields keep what the new object starts with.
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -168,6 +171,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
+                    if (!IsSerialized(field) && !field.IsDefined(typeof(CompilerGeneratedAttribute), false))
+                    {
+                        continue;
+                    }
                     object value = field.GetValue(from);
                     Object target;
                     if (value is Object && map.TryGetValue((Object)value, out target))
@@ -183,6 +190,12 @@ namespace UnityEngine
                     field.SetValue(to, value);
                 }
             }
+        }
+
+        internal static bool IsSerialized(FieldInfo field)
+        {
+            return !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false)
+                && (field.IsPublic || field.IsDefined(typeof(SerializeField), true));
         }
 
         // A class of the game's own marked [Serializable]: the engine stores it inside the component.

@@ -37,7 +37,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
-                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)))
+                    if (!Object.IsSerialized(field))
                     {
                         continue;
                     }
