@@ -23,6 +23,13 @@ public class ConfigManager
     public ConfigItems DB_Items = new ConfigItems();
     public ConfigGift_Type DB_Gift_Type = new ConfigGift_Type();
     public ConfigGift_Level DB_Gift_Level = new ConfigGift_Level();
+    public ConfigAllianceWarRewards DB_AllianceWarRewards = new ConfigAllianceWarRewards();
+    public ConfigAnniversary2RankRewards DB_Anniversary2RankRewards = new ConfigAnniversary2RankRewards();
+    public ConfigScoreRewards DB_AllianceWarScoreReward = new ConfigScoreRewards();
+    public ConfigAnniversary2ScoreRewards DB_Anniversary2ScoreRewards = new ConfigAnniversary2ScoreRewards();
+    public ConfigParliament DB_Parliament = new ConfigParliament();
+    public ConfigParliamentHero DB_ParliamentHero = new ConfigParliamentHero();
+    public ConfigParliamentSuitGroup DB_ParliamentSuitGroup = new ConfigParliamentSuitGroup();
     public ConfigProperties DB_Properties = new ConfigProperties();
     public ConfigAllianceBuildings DB_AllianceBuildings = new ConfigAllianceBuildings();
     public ConfigAllianceWarfareInitBenefit DB_AllianceWarfareInitBenefit = new ConfigAllianceWarfareInitBenefit();
@@ -46,6 +53,13 @@ public class ConfigManager
             { "item", DB_Items.BuildDB },
             { "gift_type", DB_Gift_Type.BuildDB },
             { "gift_level", DB_Gift_Level.BuildDB },
+            { "alliance_war_rewards", DB_AllianceWarRewards.BuildDB },
+            { "anniversary2_rank_rewards", DB_Anniversary2RankRewards.BuildDB },
+            { "alliance_war_score_reward", DB_AllianceWarScoreReward.BuildDB },
+            { "anniversary2_score_rewards", DB_Anniversary2ScoreRewards.BuildDB },
+            { "parliament", DB_Parliament.BuildDB },
+            { "parliament_hero", DB_ParliamentHero.BuildDB },
+            { "parliament_suit_group", DB_ParliamentSuitGroup.BuildDB },
             { "properties", DB_Properties.BuildDB },
             { "alliance_building", DB_AllianceBuildings.BuildDB },
             { "alliance_warfare_init_benefit", DB_AllianceWarfareInitBenefit.BuildDB },

@@ -1,4 +1,4 @@
-// Replacement for the NGUI widget library (stubs/NGUI): a viewport that draws through its source camera (nothing is rendered).
+// Replacement for the NGUI widget library (stubs/NGUI): a viewport that keeps the camera it draws through.
 using UnityEngine;
 
 public class UIViewport : MonoBehaviour
