@@ -10,6 +10,7 @@ public class ActivityManager
 
     public AllianceWarActivityData allianceWar = new AllianceWarActivityData();
     public PeakednessBattleData PeakednessBattle = new PeakednessBattleData();
+    public KingdomWarActivityData kingdomWarData = new KingdomWarActivityData();
 
     public event Action OnActivityFinished;
 

@@ -31,6 +31,7 @@ public class ConfigManager
     public ConfigParliamentHero DB_ParliamentHero = new ConfigParliamentHero();
     public ConfigParliamentSuitGroup DB_ParliamentSuitGroup = new ConfigParliamentSuitGroup();
     public ConfigProperties DB_Properties = new ConfigProperties();
+    public ConfigScoreRewards DB_WonderScoreRewards = new ConfigScoreRewards();
     public ConfigAllianceBuildings DB_AllianceBuildings = new ConfigAllianceBuildings();
     public ConfigAllianceWarfareInitBenefit DB_AllianceWarfareInitBenefit = new ConfigAllianceWarfareInitBenefit();
 
@@ -61,6 +62,7 @@ public class ConfigManager
             { "parliament_hero", DB_ParliamentHero.BuildDB },
             { "parliament_suit_group", DB_ParliamentSuitGroup.BuildDB },
             { "properties", DB_Properties.BuildDB },
+            { "wonder_score_rewards", DB_WonderScoreRewards.BuildDB },
             { "alliance_building", DB_AllianceBuildings.BuildDB },
             { "alliance_warfare_init_benefit", DB_AllianceWarfareInitBenefit.BuildDB },
         };

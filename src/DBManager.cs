@@ -18,6 +18,9 @@ public class DBManager
     public DBAllianceFortressTable DB_AllianceFortress = new DBAllianceFortressTable();
     public DBAllianceTempleTable DB_AllianceTemple = new DBAllianceTempleTable();
     public DBLegendCardTable DB_LegendCard = new DBLegendCardTable();
+    public DBTable<DB.WonderData> DB_Wonder = new DBTable<DB.WonderData>("world_id");
+    public DBWonderTowerTable DB_WonderTower = new DBWonderTowerTable();
+    public DBMarchTable DB_March = new DBMarchTable();
 
     private Dictionary<string, Func<ArrayList, Action>> tables;
 
@@ -33,6 +36,9 @@ public class DBManager
             { "alliance_fortress", DB_AllianceFortress.UpdateDatas },
             { "alliance_temple", DB_AllianceTemple.UpdateDatas },
             { "legend_card", DB_LegendCard.UpdateDatas },
+            { "wonder", DB_Wonder.UpdateDatas },
+            { "wonder_tower", DB_WonderTower.UpdateDatas },
+            { "march", DB_March.UpdateDatas },
         };
     }
 

@@ -1,15 +1,12 @@
 /// <summary>
-/// Links from the screens into the world map: the map goes to the tile asked for, and Tile is
-/// the tile it is on.
+/// Goes to places in the game: going to a map tile moves the map in view there.
 /// </summary>
 public class LinkerHub
 {
     public static LinkerHub Instance { get; } = new LinkerHub();
 
-    public LPTile Tile { get; private set; }
-
     public void LHGotoTile(LPTile tile)
     {
-        Tile = tile;
+        PVPSystem.Instance.Map.CurrentKXY = new Coordinate(tile.k, tile.x, tile.y);
     }
 }

@@ -112,8 +112,7 @@ public class OreTests
 
         UIEventListener.Get(rows[0].LabelCoord.gameObject).onClick(rows[0].LabelCoord.gameObject);
         Assert.True(popup == null);
-        LPTile tile = LinkerHub.Instance.Tile;
-        Assert.Equal(new[] { 5, 103, 200 }, new[] { tile.k, tile.x, tile.y });
+        Assert.Equal(new Coordinate(5, 103, 200), PVPSystem.Instance.Map.CurrentKXY);
     }
 
     [Fact]
