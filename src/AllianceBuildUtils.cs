@@ -1,8 +1,8 @@
 using DB;
 
 /// <summary>
-/// The alliance buildings' icons and ore. A building is given as fortress or temple data, or as
-/// the TileData holding one.
+/// Sums over an alliance's war buildings, and the icons and ore of each. A building is given as
+/// fortress or temple data, or as the TileData holding one.
 /// </summary>
 public static class AllianceBuildUtils
 {
@@ -12,17 +12,24 @@ public static class AllianceBuildUtils
     }
 
     /// <summary>
-    /// The ore left in all the fortresses and the temple of the alliance.
+    /// The ore left in all of the alliance's fortresses and its temple.
     /// </summary>
     public static long GetAllianceTotalLeftOreAmount(long allianceId)
     {
-        long ore = 0;
-        foreach (AllianceFortressData fortress in DBManager.inst.DB_AllianceFortress.GetByAllianceId(allianceId))
+        long total = 0;
+        foreach (AllianceFortressData fortress in DBManager.inst.DB_AllianceFortress.Values)
         {
-            ore += fortress.AcOre;
+            if (fortress.allianceId == allianceId)
+            {
+                total += fortress.AcOre;
+            }
         }
-        AllianceTempleData temple = DBManager.inst.DB_AllianceTemple.GetByAllianceID(allianceId);
-        return temple != null ? ore + temple.AcOre : ore;
+        AllianceTempleData temple = DBManager.inst.DB_AllianceTemple.Get(allianceId);
+        if (temple != null)
+        {
+            total += temple.AcOre;
+        }
+        return total;
     }
 
     public static long GetAllianceBuildingLeftOreAmount(object data)

@@ -3,8 +3,8 @@ using System.Collections;
 namespace DB
 {
     /// <summary>
-    /// An alliance temple on the map, with the ore it holds in the alliance war. State is
-    /// "unComplete" or "building" until it is built; AcOwnerAllianceID is the alliance holding it.
+    /// The temple of an alliance in the alliance war, with the ore it holds. State is "unComplete" or
+    /// "building" until it is built; AcOwnerAllianceID is the alliance holding it.
     /// </summary>
     public class AllianceTempleData : IDBRow
     {

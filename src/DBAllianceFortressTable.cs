@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using DB;
 
 /// <summary>
-/// The alliance fortresses, by fortress id.
+/// The alliances' fortresses, keyed by fortress_id (an alliance has several).
 /// </summary>
 public class DBAllianceFortressTable : DBTable<AllianceFortressData>
 {
