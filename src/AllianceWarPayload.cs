@@ -97,4 +97,20 @@ public class AllianceWarPayload
     {
         MessageHub.inst.GetPortByAction("AC:teleportBack").SendRequest(null, null);
     }
+
+    /// <summary>
+    /// The score one ore brings per settlement, from the game config.
+    /// </summary>
+    public double ScorePerOre
+    {
+        get { return ConfigManager.inst.DB_GameConfig.GetDoubleValue("alliance_warfare_score_per_ore", 0); }
+    }
+
+    /// <summary>
+    /// The share of a held mine's ore carried off per robbing interval, from the game config.
+    /// </summary>
+    public double OreRobbingRate
+    {
+        get { return ConfigManager.inst.DB_GameConfig.GetDoubleValue("alliance_warfare_ore_robbing_rate", 0); }
+    }
 }

@@ -65,4 +65,10 @@ public class ConfigGameConfig
 			return defaultValue;
 		return value;
 	}
+
+	// The entry's value as text; the default when absent
+	public string GetStringValue(string key, string defaultValue){
+		GameConfigInfo data = GetData (key);
+		return data != null ? data.ValueString : defaultValue;
+	}
 }

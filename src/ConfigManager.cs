@@ -35,6 +35,8 @@ public class ConfigManager
     public ConfigMerlinTrialsGroup DB_MerlinTrialsGroup = new ConfigMerlinTrialsGroup();
     public ConfigMerlinTrialsMain DB_MerlinTrialsMain = new ConfigMerlinTrialsMain();
     public ConfigMerlinTrialsLayer DB_MerlinTrialsLayer = new ConfigMerlinTrialsLayer();
+    public ConfigAllianceBuildings DB_AllianceBuildings = new ConfigAllianceBuildings();
+    public ConfigAllianceWarfareInitBenefit DB_AllianceWarfareInitBenefit = new ConfigAllianceWarfareInitBenefit();
 
     private Dictionary<string, Action<object>> loaders;
     private Dictionary<int, object> datas = new Dictionary<int, object>();
@@ -67,6 +69,8 @@ public class ConfigManager
             { "merlin_trials_group", DB_MerlinTrialsGroup.BuildDB },
             { "merlin_trials_main", DB_MerlinTrialsMain.BuildDB },
             { "merlin_trials_layer", DB_MerlinTrialsLayer.BuildDB },
+            { "alliance_building", DB_AllianceBuildings.BuildDB },
+            { "alliance_warfare_init_benefit", DB_AllianceWarfareInitBenefit.BuildDB },
         };
     }
 

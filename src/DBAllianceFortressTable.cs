@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DB;
 
 /// <summary>
@@ -7,5 +8,18 @@ public class DBAllianceFortressTable : DBTable<AllianceFortressData>
 {
     public DBAllianceFortressTable() : base("fortress_id")
     {
+    }
+
+    public List<AllianceFortressData> GetByAllianceId(long allianceId)
+    {
+        List<AllianceFortressData> result = new List<AllianceFortressData>();
+        foreach (AllianceFortressData data in Values)
+        {
+            if (data.allianceId == allianceId)
+            {
+                result.Add(data);
+            }
+        }
+        return result;
     }
 }

@@ -8,4 +8,9 @@ public class DBAllianceTempleTable : DBTable<AllianceTempleData>
     public DBAllianceTempleTable() : base("alliance_id")
     {
     }
+
+    public AllianceTempleData GetByAllianceID(long allianceId)
+    {
+        return Get(allianceId);
+    }
 }

@@ -10,8 +10,19 @@ public class TileData
     public WonderData WonderData;
     public Coordinate Location;
     public long TileID;
+    public AllianceFortressData AllianceFortressData;
+    public AllianceTempleData AllianceTempleData;
 
     public TileData()
     {
+    }
+
+    /// <summary>
+    /// The tile of an alliance fortress or an alliance temple.
+    /// </summary>
+    public TileData(object data)
+    {
+        AllianceFortressData = data as AllianceFortressData;
+        AllianceTempleData = data as AllianceTempleData;
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -160,15 +161,17 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        // Copies the serialized fields as the engine does (and the state behind a property, which the engine's
+        // widgets keep in serialized fields): references into the copied tree point at the copies, serializable
+        // objects are copied in turn; the other fields keep what the new object starts with.
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
-                    // Only serialized fields are copied; the others keep the new object's own values.
-                    if (field.IsInitOnly || field.IsNotSerialized || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)))
+                    if (!IsSerialized(field) && !field.IsDefined(typeof(CompilerGeneratedAttribute), false))
                     {
                         continue;
                     }
@@ -177,6 +180,12 @@ namespace UnityEngine
                     if (value is Object && map.TryGetValue((Object)value, out target))
                     {
                         value = target;
+                    }
+                    else if (value != null && IsSerializableClass(value.GetType()))
+                    {
+                        object copy = Activator.CreateInstance(value.GetType(), true);
+                        CopyFields(value, copy, map);
+                        value = copy;
                     }
                     else if (value is Object[])
                     {
@@ -193,6 +202,19 @@ namespace UnityEngine
                     field.SetValue(to, value);
                 }
             }
+        }
+
+        internal static bool IsSerialized(FieldInfo field)
+        {
+            return !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false)
+                && (field.IsPublic || field.IsDefined(typeof(SerializeField), true));
+        }
+
+        // A class of the game's own marked [Serializable]: the engine stores it inside the component.
+        internal static bool IsSerializableClass(Type type)
+        {
+            return type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly
+                && type.IsDefined(typeof(SerializableAttribute), false);
         }
     }
 }

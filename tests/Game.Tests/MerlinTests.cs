@@ -243,7 +243,7 @@ public class MerlinTests
         Transform table = popup._table.transform;
         Assert.Equal(3, table.childCount);
         Assert.Equal("Military", table.GetChild(0).GetComponent<UILabel>().text);
-        Assert.Equal(new[] { "Troop Defense", "+25%", "Troop Attack", "+10%" }, new[] { 1, 2 }.SelectMany(i =>
+        Assert.Equal(new[] { "Troop Attack", "+10%", "Troop Defense", "+25%" }, new[] { 1, 2 }.SelectMany(i =>
             new[] { Label(table.GetChild(i), "nameLabel"), Label(table.GetChild(i), "valueLabel") }));
         Assert.Equal(9, popup._texture.transform.FindChild("Prefab/VFX/fx_trial_dragon_detail").gameObject.layer);
         Assert.True(popup._larrow.activeSelf && popup._rarrow.activeSelf);
