@@ -216,7 +216,7 @@ public class AllianceWarTests
         rows[1].OnBackBtnPressed();
         Assert.Equal("AC:teleportBack", server.requests.Last().action);
         rows[1].OnBackBtnPressed();
-        Assert.Equal("Return to your home kingdom first.", UIManager.inst.toast.label.text);
+        Assert.Equal("You are already in your home kingdom.", UIManager.inst.toast.label.text);
 
         DBManager.inst.UpdateDatas(Utils.Hash(
             "alliance_fortress", List(Utils.Hash("fortress_id", 1, "alliance_id", 88, "ac_ore", 300), Utils.Hash("fortress_id", 2, "alliance_id", 88, "ac_ore", 200)),
