@@ -161,9 +161,9 @@ namespace UnityEngine
             return copy;
         }
 
-        // Copies the serialized fields as the engine does (and the state behind a property, which the engine's
-        // widgets keep in serialized fields): references into the copied tree point at the copies, serializable
-        // objects are copied in turn; the other fields keep what the new object starts with.
+        // Copies the serialized fields as the engine does (and the state behind a stand-in widget's property, which
+        // the engine's widgets keep in serialized fields): references into the copied tree point at the copies,
+        // serializable objects are copied in turn; the other fields keep what the new object starts with.
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -171,7 +171,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(flags))
                 {
-                    if (!IsSerialized(field) && !field.IsDefined(typeof(CompilerGeneratedAttribute), false))
+                    if (!IsSerialized(field) && !(t.Assembly == typeof(Object).Assembly && field.IsDefined(typeof(CompilerGeneratedAttribute), false)))
                     {
                         continue;
                     }
