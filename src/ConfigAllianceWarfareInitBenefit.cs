@@ -40,10 +40,9 @@ public class ConfigAllianceWarfareInitBenefit
 					data.benefits.Add (ConfigManager.GetInt (_attrData, columnbenefit_id), ConfigManager.GetDouble (_attrData, columnbenefit_value));
 			}
 
-			if (initBenefit == null || data.internalId < initBenefit.internalId) {
+			ConfigManager.inst.AddData (data.internalId, data);
+			if (initBenefit == null || data.internalId < initBenefit.internalId)
 				initBenefit = data;
-				ConfigManager.inst.AddData (data.internalId, data);
-			}
 		}
 	}
 
