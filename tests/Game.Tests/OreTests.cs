@@ -138,17 +138,15 @@ public class OreTests
         alliances[2].OnItemClick();
         Assert.False(alliances[0].GoSelected.activeSelf);
         Assert.True(alliances[2].GoSelected.activeSelf);
-
-        ActivityManager.Intance.allianceWar.FightStartTime = TestGame.StartTime + 1000;
-        alliances[0].SetData(alliances[0].Data);
-        Assert.Equal("0", alliances[0].LabelScore.text);
     }
 
     [Fact]
-    public void WhilePreparingBuildingsShowTheirOreWithoutPlunderText()
+    public void WhilePreparingRowsShowNoScoreGainNorPlunderText()
     {
         Start(true);
-        AllianceWarOreBuildingItem row = Open(77).GetComponentsInChildren<AllianceWarOreBuildingItem>()[0];
+        AllianceWarOreDistributionPopup popup = Open(77);
+        Assert.Equal("0", popup.GetComponentsInChildren<AllianceWarOreAllianceItem>()[0].LabelScore.text);
+        AllianceWarOreBuildingItem row = popup.GetComponentsInChildren<AllianceWarOreBuildingItem>()[0];
         Assert.Equal("[ff0000]600[-]", row.LabelSpeed.text);
         Assert.Equal("", row.LabelRobState.text);
     }
