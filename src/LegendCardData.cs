@@ -7,7 +7,6 @@ using DB;
 /// </summary>
 public class LegendCardData : IDBRow
 {
-    public long uid;
     public long LegendId;
     public int OriginPosition;
     public int Level;
@@ -34,7 +33,6 @@ public class LegendCardData : IDBRow
 
     public void Decode(Hashtable data)
     {
-        DatabaseTools.UpdateData(data, "uid", ref uid);
         DatabaseTools.UpdateData(data, "legend_id", ref LegendId);
         DatabaseTools.UpdateData(data, "origin_position", ref OriginPosition);
         DatabaseTools.UpdateData(data, "level", ref Level);
