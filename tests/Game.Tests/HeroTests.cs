@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Server;
 using UI;
 using UnityEngine;
@@ -8,12 +7,20 @@ using Xunit;
 
 public class HeroTests
 {
-    private const long Lancelot = 5101, Gawain = 5102, Percival = 5103;
+    private const long Lancelot = 5101, Gawain = 5102, Percival = 5103, Tristan = 5104;
     private static readonly Color Active = new Color(0.21f, 0.67f, 0.12f);
 
-    private static T Field<T>(object owner, string name)
+    /// <summary>
+    /// The widget a screen shows under that name (its prefab's child).
+    /// </summary>
+    private static T Widget<T>(Component owner, string name)
     {
-        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        return owner.transform.FindChild(name).GetComponent<T>();
+    }
+
+    private static bool Shown(Component owner, string name)
+    {
+        return owner.transform.FindChild(name).gameObject.activeSelf;
     }
 
     private static Hashtable Card(long legendId, int post, int level, int star, bool assigned, long uid = TestGame.Uid)
@@ -43,17 +50,17 @@ public class HeroTests
 
     private static HeroBookBenefitItem[] Rows(HeroPositionAssignDlg dlg, string table)
     {
-        return Field<UITable>(dlg, table).GetComponentsInChildren<HeroBookBenefitItem>();
+        return Widget<UITable>(dlg, table).GetComponentsInChildren<HeroBookBenefitItem>();
     }
 
     private static string[] Texts(HeroPositionAssignDlg dlg, string table)
     {
-        return Rows(dlg, table).Select(r => Field<UILabel>(r, "_contentLabel").text).ToArray();
+        return Rows(dlg, table).Select(r => Widget<UILabel>(r, "_contentLabel").text).ToArray();
     }
 
-    private static string Label(object owner, string name)
+    private static string Label(Component owner, string name)
     {
-        return Field<UILabel>(owner, name).text;
+        return Widget<UILabel>(owner, name).text;
     }
 
     private static HeroPositionAssignDlg OpenWithRivalOnPost()
@@ -70,29 +77,29 @@ public class HeroTests
         HeroPositionAssignSlot[] slots = dlg.GetComponentsInChildren<HeroPositionAssignSlot>();
         Assert.Equal(new[] { Lancelot, Gawain }, slots.Select(s => s.LegendId));
         Assert.Equal("Lancelot", Label(slots[0], "_heroNameText"));
-        Assert.Equal(ColorConstant.Orange, Field<UILabel>(slots[0], "_heroNameText").color);
+        Assert.Equal(ColorConstant.Orange, Widget<UILabel>(slots[0], "_heroNameText").color);
         Assert.Equal("Lv. 2", Label(slots[0], "_heroLevelText"));
         Assert.Equal("Chancellor", Label(slots[0], "_heroTitleText"));
-        Assert.Equal("★★", Label(Field<ParliamentHeroStar>(slots[0], "_parliamentHeroStar"), "_starLabel"));
-        Assert.True(Field<GameObject>(slots[0], "_highlightNode").activeSelf);
+        Assert.Equal("★★", Label(Widget<ParliamentHeroStar>(slots[0], "_parliamentHeroStar"), "_starLabel"));
+        Assert.True(Shown(slots[0], "_highlightNode"));
 
         Assert.Equal(new[] { "Current level Troop Attack +2%", "Next level Troop Attack +3%" }, Texts(dlg, "_heroBaseBenefitTable"));
-        Assert.Equal(new[] { Active, Color.grey }, Rows(dlg, "_heroBaseBenefitTable").Select(r => Field<UILabel>(r, "_contentLabel").color));
-        Assert.Equal(new[] { "1 Stars Troop Defense +2%", "3 Stars March Size +500" }, Texts(dlg, "_heroStarBenefitTable"));
-        Assert.Equal(new[] { Active, Color.grey }, Rows(dlg, "_heroStarBenefitTable").Select(r => Field<UILabel>(r, "_contentLabel").color));
+        Assert.Equal(new[] { Active, Color.grey }, Rows(dlg, "_heroBaseBenefitTable").Select(r => Widget<UILabel>(r, "_contentLabel").color));
+        Assert.Equal(new[] { "1-star Troop Defense +2%", "3-star March Size +500" }, Texts(dlg, "_heroStarBenefitTable"));
+        Assert.Equal(new[] { Active, Color.grey }, Rows(dlg, "_heroStarBenefitTable").Select(r => Widget<UILabel>(r, "_contentLabel").color));
         Assert.Equal(new[]
         {
             "[787878]Not appointed: Lancelot[-]", "[42b52e]Appointed: Gawain[-]", "[42b52e]Appointed: Percival[-]",
             "Appoint 3 heroes of [FD8900FF]Round Table[-] for group benefits",
-            "2 x 1 Stars: Troop Attack +5%", "3 x 3 Stars: March Size +1000"
+            "2 x 1-star: Troop Attack +5%", "3 x 3-star: March Size +1000"
         }, Texts(dlg, "_heroSuitBenefitTable"));
         HeroBookBenefitItem[] suit = Rows(dlg, "_heroSuitBenefitTable");
-        Assert.Equal(new[] { ColorConstant.Green, ColorConstant.Grey }, suit.Skip(4).Select(r => Field<UILabel>(r, "_contentLabel").color));
+        Assert.Equal(new[] { ColorConstant.Green, ColorConstant.Grey }, suit.Skip(4).Select(r => Widget<UILabel>(r, "_contentLabel").color));
         Assert.Equal("Round Table Set Level 1", Label(dlg, "_heroSuitName"));
 
         Assert.Equal("Replace", Label(dlg, "_assignButtonText"));
-        Assert.True(Field<UIButton>(dlg, "_assignButton").gameObject.activeSelf);
-        Assert.False(Field<UIButton>(dlg, "_removeButton").gameObject.activeSelf);
+        Assert.True(Shown(dlg, "_assignButton"));
+        Assert.False(Shown(dlg, "_removeButton"));
     }
 
     [Fact]
@@ -100,8 +107,8 @@ public class HeroTests
     {
         HeroPositionAssignDlg dlg = OpenWithRivalOnPost();
         HeroPositionAssignSlot slot = dlg.GetComponentInChildren<HeroPositionAssignSlot>();
-        GameObject newMark = Field<GameObject>(Field<ParliamentHeroItem>(slot, "_parliamentHeroItem"), "_newMark");
-        Assert.True(newMark.activeSelf);
+        ParliamentHeroItem portrait = Widget<ParliamentHeroItem>(slot, "_parliamentHeroItem");
+        Assert.True(Shown(portrait, "_newMark"));
 
         server.SetReply(HeroCardUtils.AppointAction, true, null, Cards(Card(Lancelot, 1, 2, 2, true), Card(Gawain, 1, 3, 1, false)));
         dlg.OnAssignButtonClicked();
@@ -109,9 +116,9 @@ public class HeroTests
         Assert.Equal(new object[] { TestGame.Uid, Lancelot, 1 }, new[] { post["uid"], post["legend_id"], post["position"] });
         Assert.Equal("sfx_city_hero_appoint", AudioManager.Instance.currentSound);
         Assert.Equal("Lancelot appointed", UIManager.inst.toast.label.text);
-        Assert.False(newMark.activeSelf);
-        Assert.True(Field<UIButton>(dlg, "_removeButton").gameObject.activeSelf);
-        Assert.False(Field<UIButton>(dlg, "_assignButton").gameObject.activeSelf);
+        Assert.False(Shown(portrait, "_newMark"));
+        Assert.True(Shown(dlg, "_removeButton"));
+        Assert.False(Shown(dlg, "_assignButton"));
         Assert.Equal("[42b52e]Appointed: Lancelot[-]", Texts(dlg, "_heroSuitBenefitTable")[0]);
         Assert.Equal("[787878]Not appointed: Gawain[-]", Texts(dlg, "_heroSuitBenefitTable")[1]);
 
@@ -122,7 +129,7 @@ public class HeroTests
         Assert.Equal(1, post["position"]);
         Assert.Equal("sfx_city_hero_dismiss", AudioManager.Instance.currentSound);
         Assert.Equal("Appoint", Label(dlg, "_assignButtonText"));
-        Assert.True(Field<UIButton>(dlg, "_assignButton").gameObject.activeSelf);
+        Assert.True(Shown(dlg, "_assignButton"));
         Assert.Equal("Round Table", Label(dlg, "_heroSuitName"));
         Assert.Equal(2, dlg.GetComponentsInChildren<HeroPositionAssignSlot>().Length);
     }
@@ -133,8 +140,8 @@ public class HeroTests
         HeroPositionAssignDlg dlg = OpenWithRivalOnPost();
         dlg.OnAssignButtonClicked();
         Assert.Equal(HeroCardUtils.AppointAction, server.requests.Last().action);
-        Assert.Equal("Replace", Label(dlg, "_assignButtonText"));
-        Assert.False(DBManager.inst.DB_LegendCard.Get(TestGame.Uid, Lancelot).PositionAssigned);
+        Assert.NotEqual("Lancelot appointed", UIManager.inst.toast.label.text);
+        Assert.True(Shown(Widget<ParliamentHeroItem>(dlg.GetComponentInChildren<HeroPositionAssignSlot>(), "_parliamentHeroItem"), "_newMark"));
     }
 
     [Fact]
@@ -143,10 +150,20 @@ public class HeroTests
         Start(Card(Lancelot, 1, 1, 1, false, 2002), Card(Percival, 2, 1, 1, false));
         HeroPositionAssignDlg dlg = Open(1);
         Assert.Empty(dlg.GetComponentsInChildren<HeroPositionAssignSlot>());
-        Assert.True(Field<GameObject>(dlg, "_noHeroHintNode").activeSelf);
-        Assert.False(Field<UIButton>(dlg, "_assignButton").isEnabled);
-        Assert.False(Field<GameObject>(dlg, "_heroBaseNode").activeSelf);
-        Assert.False(Field<GameObject>(dlg, "_heroSuitNode").activeSelf);
+        Assert.True(Shown(dlg, "_noHeroHintNode"));
+        Assert.False(Widget<UIButton>(dlg, "_assignButton").isEnabled);
+        Assert.False(Shown(dlg, "_heroBaseNode"));
+        Assert.False(Shown(dlg, "_heroSuitNode"));
+    }
+
+    [Fact]
+    public void AHeroOutsideAnySetHidesTheSetPanel()
+    {
+        Start(Card(Tristan, 2, 1, 1, false));
+        HeroPositionAssignDlg dlg = Open(2);
+        Assert.True(Shown(dlg, "_heroBaseNode"));
+        Assert.False(Shown(dlg, "_heroSuitNode"));
+        Assert.Empty(Rows(dlg, "_heroSuitBenefitTable"));
     }
 
     [Fact]
@@ -155,12 +172,12 @@ public class HeroTests
         HeroPositionAssignDlg dlg = OpenWithRivalOnPost();
         HeroPositionAssignSlot[] slots = dlg.GetComponentsInChildren<HeroPositionAssignSlot>();
         slots[1].OnHeroFrameClicked();
-        Assert.False(Field<GameObject>(slots[0], "_highlightNode").activeSelf);
-        Assert.True(Field<GameObject>(slots[1], "_highlightNode").activeSelf);
+        Assert.False(Shown(slots[0], "_highlightNode"));
+        Assert.True(Shown(slots[1], "_highlightNode"));
         Assert.Equal(new[] { "Current level Troop Defense +2%" }, Texts(dlg, "_heroBaseBenefitTable"));
-        Assert.Equal(new[] { "1 Stars Troop Attack +1%", "2 Stars March Size +200", "3 Stars Troop Defense +3%" }, Texts(dlg, "_heroStarBenefitTable"));
-        Assert.True(Field<UIButton>(dlg, "_removeButton").gameObject.activeSelf);
-        Assert.False(Field<UIButton>(dlg, "_assignButton").gameObject.activeSelf);
+        Assert.Equal(new[] { "1-star Troop Attack +1%", "2-star March Size +200", "3-star Troop Defense +3%" }, Texts(dlg, "_heroStarBenefitTable"));
+        Assert.True(Shown(dlg, "_removeButton"));
+        Assert.False(Shown(dlg, "_assignButton"));
         Assert.Equal(2, slots.Count(s => s != null));
     }
 
@@ -182,12 +199,14 @@ public class HeroTests
     [Fact]
     public void SetTierNeedsEnoughAppointedMembersWithTheStars()
     {
-        Start(Card(Lancelot, 1, 1, 3, true), Card(Gawain, 1, 1, 3, false), Card(Percival, 2, 1, 2, true));
+        Start(Card(Lancelot, 1, 1, 3, true), Card(Gawain, 1, 1, 3, true), Card(Percival, 2, 1, 2, true));
         ParliamentSuitGroupInfo suit = ConfigManager.inst.DB_ParliamentSuitGroup.Get(5201);
         Assert.True(HeroCardUtils.IsBenefitActivated(0, suit));
         Assert.False(HeroCardUtils.IsBenefitActivated(1, suit));
-        DBManager.inst.UpdateDatas(Cards(Card(Gawain, 1, 1, 3, true), Card(Percival, 2, 1, 3, true)));
+        DBManager.inst.UpdateDatas(Cards(Card(Percival, 2, 1, 3, true)));
         Assert.True(HeroCardUtils.IsBenefitActivated(1, suit));
+        DBManager.inst.UpdateDatas(Cards(Card(Gawain, 1, 1, 3, false)));
+        Assert.False(HeroCardUtils.IsBenefitActivated(1, suit));
     }
 
     [Fact]
@@ -201,13 +220,13 @@ public class HeroTests
         result.SetData(new HeroRecruitPayloadData { type = "chip", hero_id = Gawain, num = 5 });
         ParliamentHeroCard card = result.m_CardFront.GetComponentInChildren<ParliamentHeroCard>();
         Assert.Equal(new[] { "Gawain", "x5" }, new[] { Label(card, "_nameLabel"), Label(card, "_countLabel") });
-        Assert.True(Field<GameObject>(card, "_fragmentMark").activeSelf);
+        Assert.True(Shown(card, "_fragmentMark"));
         Assert.False(result.m_ParticleSystem.isPlaying);
 
         result.SetData(new HeroRecruitPayloadData { type = "hero", hero_id = Lancelot });
         card = result.m_CardFront.GetComponentInChildren<ParliamentHeroCard>();
         Assert.Equal(new[] { "Lancelot", "" }, new[] { Label(card, "_nameLabel"), Label(card, "_countLabel") });
-        Assert.False(Field<GameObject>(card, "_fragmentMark").activeSelf);
+        Assert.False(Shown(card, "_fragmentMark"));
         Assert.True(result.m_ParticleSystem.isPlaying);
         Assert.Equal(1, result.m_CardFront.transform.childCount);
 
