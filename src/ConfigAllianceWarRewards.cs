@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Rank rewards (columns id, round_type); first row per internal id wins.
+/// Rank rewards (column round_type); first row per internal id wins.
 /// </summary>
 public class ConfigAllianceWarRewards
 {
@@ -19,7 +19,6 @@ public class ConfigAllianceWarRewards
             return;
         }
 
-        int columnid = ConfigManager.GetIndex(headers, "id");
         int columnround_type = ConfigManager.GetIndex(headers, "round_type");
 
         foreach (DictionaryEntry entry in _res)
@@ -31,7 +30,6 @@ public class ConfigAllianceWarRewards
                 continue;
             }
             RankRewardInfo info = new RankRewardInfo();
-            info.ID = ConfigManager.GetString(row, columnid);
             info.RoundType = ConfigManager.GetInt(row, columnround_type);
             datas.Add(info);
             ConfigManager.inst.AddData(internalId, info);

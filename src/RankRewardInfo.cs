@@ -3,6 +3,5 @@
 /// </summary>
 public class RankRewardInfo
 {
-    public string ID;
     public int RoundType;
 }

@@ -103,7 +103,7 @@ public class AllianceWarTests
         Assert.Equal("1", dlg.userRewardTipCount.text);
         dlg.OnAwardButtonClicked();
         var award = Assert.IsType<AllianceRewardInstructionPopup.Parameter>(Probe.last);
-        Assert.Equal("anniversary2_rank_finals_1", Assert.Single(award.AllRewardData).ID);
+        Assert.Equal(4, Assert.Single(award.AllRewardData).RoundType);
         Assert.Same(round, award._RoundData);
     }
 
