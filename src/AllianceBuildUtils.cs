@@ -17,14 +17,11 @@ public static class AllianceBuildUtils
     public static long GetAllianceTotalLeftOreAmount(long allianceId)
     {
         long total = 0;
-        foreach (AllianceFortressData fortress in DBManager.inst.DB_AllianceFortress.Values)
+        foreach (AllianceFortressData fortress in DBManager.inst.DB_AllianceFortress.GetByAllianceId(allianceId))
         {
-            if (fortress.allianceId == allianceId)
-            {
-                total += fortress.AcOre;
-            }
+            total += fortress.AcOre;
         }
-        AllianceTempleData temple = DBManager.inst.DB_AllianceTemple.Get(allianceId);
+        AllianceTempleData temple = DBManager.inst.DB_AllianceTemple.GetByAllianceID(allianceId);
         if (temple != null)
         {
             total += temple.AcOre;
