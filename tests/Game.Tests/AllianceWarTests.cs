@@ -157,7 +157,7 @@ public class AllianceWarTests
     {
         Start(War(-100, -10, 300, 60));
         AllianceWarSignUpFailedState state = Open().stateManager.signUpFailedState;
-        Assert.Equal("Sign-up failed. Next chance in 0d 00:01:00", state.state.text);
+        Assert.Equal("Sign-up failed. The event closes in 0d 00:01:00", state.state.text);
         Assert.Equal("Your alliance is not registered.", state.failedDescription.text);
     }
 
@@ -187,7 +187,7 @@ public class AllianceWarTests
             List(Utils.Hash("start_time", T - 200, "end_time", T - 100), Utils.Hash("start_time", T + 50, "end_time", T + 500))));
         EngineLoop.RunFrames(1f);
         Assert.Equal("Preparing: 0d 00:00:49", state.state.text);
-        Assert.Equal("[ff9900]Suspended: 1[-]", state.tipsStart.text);
+        Assert.Equal("[ff9900]Round 1 is over. The next round opens soon.[-]", state.tipsStart.text);
     }
 
     [Fact]
