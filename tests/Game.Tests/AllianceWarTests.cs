@@ -95,7 +95,8 @@ public class AllianceWarTests
         RoundData round = new RoundData { RoundName = "Finals", RoundType = 4 };
         ActivityManager.Intance.PeakednessBattle.CurrentRoundData = round;
         ActivityManager.Intance.PeakednessBattle.IsOpend = true;
-        server.SetReply("AC:getUserScoreRewardInfo", true, Utils.Hash("score", 150, "received", List()));
+        // Score 160: the default list would count two (100, 150), all round rows two (50, 100); round 4 only one.
+        server.SetReply("AC:getUserScoreRewardInfo", true, Utils.Hash("score", 160, "received", List()));
         AllianceWarMainDlg dlg = Open();
         Assert.Equal("Finals", dlg.title.text);
         Assert.False(dlg.buttonPlot.gameObject.activeSelf);
