@@ -95,7 +95,8 @@ public class AllianceWarTests
         RoundData round = new RoundData { RoundName = "Finals", RoundType = 4 };
         ActivityManager.Intance.PeakednessBattle.CurrentRoundData = round;
         ActivityManager.Intance.PeakednessBattle.IsOpend = true;
-        server.SetReply("AC:getUserScoreRewardInfo", true, Utils.Hash("score", 150, "received", List()));
+        // Score 160: the default list would count two (100, 150), all round rows two (50, 100); round 4 only one.
+        server.SetReply("AC:getUserScoreRewardInfo", true, Utils.Hash("score", 160, "received", List()));
         AllianceWarMainDlg dlg = Open();
         Assert.Equal("Finals", dlg.title.text);
         Assert.False(dlg.buttonPlot.gameObject.activeSelf);
@@ -103,7 +104,7 @@ public class AllianceWarTests
         Assert.Equal("1", dlg.userRewardTipCount.text);
         dlg.OnAwardButtonClicked();
         var award = Assert.IsType<AllianceRewardInstructionPopup.Parameter>(Probe.last);
-        Assert.Equal("anniversary2_rank_finals_1", Assert.Single(award.AllRewardData).ID);
+        Assert.Equal(4, Assert.Single(award.AllRewardData).RoundType);
         Assert.Same(round, award._RoundData);
     }
 
@@ -157,7 +158,7 @@ public class AllianceWarTests
     {
         Start(War(-100, -10, 300, 60));
         AllianceWarSignUpFailedState state = Open().stateManager.signUpFailedState;
-        Assert.Equal("Sign-up failed. Next chance in 0d 00:01:00", state.state.text);
+        Assert.Equal("Sign-up failed. The event closes in 0d 00:01:00", state.state.text);
         Assert.Equal("Your alliance is not registered.", state.failedDescription.text);
     }
 
@@ -187,7 +188,7 @@ public class AllianceWarTests
             List(Utils.Hash("start_time", T - 200, "end_time", T - 100), Utils.Hash("start_time", T + 50, "end_time", T + 500))));
         EngineLoop.RunFrames(1f);
         Assert.Equal("Preparing: 0d 00:00:49", state.state.text);
-        Assert.Equal("[ff9900]Suspended: 1[-]", state.tipsStart.text);
+        Assert.Equal("[ff9900]Round 1 is over. The next round opens soon.[-]", state.tipsStart.text);
     }
 
     [Fact]
