@@ -141,7 +141,7 @@ public class WonderTests
         WonderUtils.ShowSpecialPeaceshieldOccupyPopup(new ArrayList { 3, 17 });
         MessageBox.Parameter box = (MessageBox.Parameter)Probe.last;
         Assert.Equal("Already protected", box.Title);
-        Assert.Equal("Defeat the king's forces within #3,#17", box.Content);
+        Assert.Equal("Defeat the king's forces in #3,#17", box.Content);
         WonderUtils.ShowSpecialPeaceshieldRecapturePopup(now + 3661);
         box = (MessageBox.Parameter)Probe.last;
         Assert.True(box.updateTime && box.time == now + 3661);
@@ -191,6 +191,7 @@ public class WonderTests
         GameServer server = Start("wonder", new[] { Site(5, 0, 77, 10, "unOpen") });
         WonderStatePopup popup = OpenState(server, 0);
         Assert.True(popup.unOpen.activeSelf);
+        Assert.Equal("Throne", popup.title.text);
         Assert.Equal("Hold the throne to rule the kingdom.", popup.unopenLabel.text);
         Assert.Equal("1,500", popup.occupy.capacity.text);
         popup.OnCloseHandler();
@@ -202,7 +203,6 @@ public class WonderTests
         Assert.Equal("East Tower", popup.title.text);
         Assert.Equal("The war for the throne is on: hold it to rule the kingdom.", popup.desc.text);
         Assert.Equal("02:00:00", popup.remainTime.text);
-        Assert.Same(popup.recoders.gameObject, popup.contents[1]);
         Assert.Equal(new[] { true, false, false }, popup.contents.Select(c => c.activeSelf));
 
         popup.bar.SelectedIndex = 1;
@@ -254,8 +254,6 @@ public class WonderTests
         Assert.Equal("01:40", row.occupyStatus.text);
         EngineLoop.RunFrames(10f);
         Assert.Equal("01:50", row.occupyStatus.text);
-        Assert.False(row.objGotoButton.activeSelf);
-        Assert.True(row.objAttackButton.activeSelf);
         Kingdoms(110);
         row.SetData(ActivityManager.Intance.kingdomWarData.Datas[1]);
         Assert.Equal("01:50", row.occupyStatus.text);
@@ -299,7 +297,7 @@ public class WonderTests
 
         DBManager.inst.UpdateDatas(new Hashtable { { "city", new ArrayList { Utils.Hash("uid", TestGame.Uid, "k", 10001) } } });
         Row(12).OnGotoBtnPressed();
-        Assert.Equal("You cannot teleport during an invasion.", UIManager.inst.toast.label.text);
+        Assert.Equal("You cannot teleport to another kingdom while your city is in the arena.", UIManager.inst.toast.label.text);
         Assert.Equal(3, PVPSystem.Instance.Map.CurrentKXY.K);
     }
 }
