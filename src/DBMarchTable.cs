@@ -10,7 +10,7 @@ public class DBMarchTable : DBTable<MarchData>
     }
 
     /// <summary>
-    /// Every march of that user; the caller's flag selects nothing more.
+    /// Every march of that user; nothing tells what the flag selects, so it is not used.
     /// </summary>
     public List<MarchData> GetMarchListByUserId(long uid, bool flag)
     {
