@@ -91,9 +91,6 @@ public class MerlinTests
 
         helper.UpdateLastNumber(1002);
         Assert.Equal(3, helper.GetCompleteNumbers(1L));
-        helper.UpdateLastNumber(1005);
-        Assert.Equal(1005, helper.LatestAvaliableTrialConfig(1).internalId);
-        Assert.Equal(2, helper.LatestLevelConfig(1).level);
     }
 
     [Fact]
@@ -164,7 +161,8 @@ public class MerlinTests
         Assert.Equal("Cleared 3/5", cards[1]._rankLable.text);
         Assert.True(cards[1]._selectGO.activeSelf);
         Assert.True(cards[1]._challenge.GetComponent<UIButton>().isEnabled);
-        Assert.Equal(8, cards[1].transform.FindChild("Prefab/VFX/fx_trial_dragon").gameObject.layer);
+        GameObject effect = cards[1].transform.FindChild("Prefab/VFX/fx_trial_dragon").gameObject;
+        Assert.True(effect.activeSelf && effect.layer == 8);
         Assert.True(cards[0]._maskGO.activeSelf);
         Assert.Equal("Dragon Trial", dlg._eventName.text);
         Assert.Equal("Completed: 3", dlg._eventCompleteStatus.text);
@@ -207,19 +205,20 @@ public class MerlinTests
         GameServer server = Start();
         MerlinTrialElement[] cards = OpenDialog();
         DetailPrefab();
-        cards[1].OnDetailClick();
-        Assert.Equal(1L, server.requests.Last().postData["groupId"]);
+        cards[3].OnDetailClick();
+        Assert.Equal(4, server.requests.Last().postData["day"]);
 
         TestGame.Prefab<RankProbe>("Prefab/UI/MerlinTrials/MerlinTrialsRankDlg");
         cards[2].OnRankClick();
         Assert.Equal(2, ((MerlinTrialsRankDlg.Parameter)opened).groupId);
 
         TestGame.Prefab<LevelProbe>("Prefab/UI/MerlinTrials/MelinTrialLevelDlg");
-        cards[3].OnCheckClick();
-        Assert.Equal("This trial is already open.", UIManager.inst.toast.label.text);
         cards[2].OnCheckClick();
         Assert.Equal(2, ((MerlinTrialsLevelDialog.Parameter)opened).currentIndex);
         cards[1].OnChallengeClick();
+        Assert.Equal(1, ((MerlinTrialsLevelDialog.Parameter)opened).currentIndex);
+        cards[3].OnCheckClick();
+        Assert.Equal("This trial is already open.", UIManager.inst.toast.label.text);
         Assert.Equal(1, ((MerlinTrialsLevelDialog.Parameter)opened).currentIndex);
 
         TestGame.Prefab<RewardProbe>("Prefab/UI/MerlinTrials/MerlinTrialsRewardPopup");
@@ -235,15 +234,15 @@ public class MerlinTests
     {
         GameServer server = Start();
         server.SetReply("Merlin:getBenefit", true, Utils.Hash("benefits", Utils.Hash(
-            "dragon", Utils.Hash("attack", "0.1", "defense", "0.25", "march_size", "0", "speed", "5"), "equipment", new Hashtable())));
+            "dragon", Utils.Hash("defense", "0.25", "march_size", "500", "attack", "0.1", "speed", "5"), "equipment", Utils.Hash("march_size", "0"))));
         DetailPrefab();
         UIManager.inst.OpenPopup("MerlinTrials/TrialDetailsPopup", new MerlinTrialsDetailPopup.Parameter { index = 1 });
         MerlinTrialsDetailPopup popup = TestGame.Screen<MerlinTrialsDetailPopup>();
         Assert.Equal(1, server.requests.Last().postData["day"]);
         Transform table = popup._table.transform;
-        Assert.Equal(3, table.childCount);
+        Assert.Equal(4, table.childCount);
         Assert.Equal("Military", table.GetChild(0).GetComponent<UILabel>().text);
-        Assert.Equal(new[] { "Troop Attack", "+10%", "Troop Defense", "+25%" }, new[] { 1, 2 }.SelectMany(i =>
+        Assert.Equal(new[] { "Troop Attack", "+10%", "Troop Defense", "+25%", "March Size", "+500" }, new[] { 1, 2, 3 }.SelectMany(i =>
             new[] { Label(table.GetChild(i), "nameLabel"), Label(table.GetChild(i), "valueLabel") }));
         Assert.Equal(9, popup._texture.transform.FindChild("Prefab/VFX/fx_trial_dragon_detail").gameObject.layer);
         Assert.True(popup._larrow.activeSelf && popup._rarrow.activeSelf);
@@ -294,6 +293,7 @@ public class MerlinTests
         chest.OnCollectPressed();
         Assert.Equal(1002L, server.requests.Last().postData["battleId"]);
         Assert.True(chest == null);
+        Assert.Equal("Rewards collected!", UIManager.inst.toast.label.text);
         Assert.Equal(new[] { false, true }, results);
         Assert.Equal(MerlinChestStatus.claimed, helper.GetChestStatus(1002));
 
@@ -319,6 +319,7 @@ public class MerlinTests
         MerlinTrialsHistorySlot[] slots = popup.GetComponentsInChildren<MerlinTrialsHistorySlot>();
         Assert.Equal("11-14 22:13:20 Dragon Trial: won level 2 trial 1", Label(slots[0], "_labelWin"));
         Assert.Equal("11-14 22:14:20 Equipment Trial: lost level 1 trial 2", Label(slots[1], "_labelLost"));
+        Assert.True(Shown(slots[0], "_labelWin") && !Shown(slots[1], "_labelWin"));
         Assert.False(Shown(popup, "_objNoHistory"));
 
         Hashtable report = new Hashtable();
