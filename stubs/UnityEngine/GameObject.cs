@@ -66,6 +66,10 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed)
+            {
+                throw new InvalidOperationException("The GameObject " + name + " has been destroyed but you are still trying to access it.");
+            }
             if (selfActive == value)
             {
                 return;

@@ -36,6 +36,11 @@ public class AllianceWarTests
 
     private static GameServer Start(Hashtable war)
     {
+        // A dialog an earlier test left open still hears the static payload: close it as the player would.
+        if (UIManager.inst != null && TestGame.Screen<AllianceWarMainDlg>() != null)
+        {
+            UIManager.inst.BackToPreDlg();
+        }
         GameServer server = TestGame.Start();
         TestGame.Prefab<AllianceWarMainDlg>("Prefab/UI/AllianceWar/AllianceWarMainDlg", "itemPrefab", typeof(GroupItemRender));
         foreach (string path in new[] { "AllianceWar/AllianceRewardDistributionPopup", "AllianceWar/AllianceRewardInstructionPopup", "AllianceWar/AllianceWarScoreRewardPopup", "General/GeneralPlotInstructionPopup" })
