@@ -2,7 +2,7 @@ using System.Collections;
 using DB;
 
 /// <summary>
-/// The city row of a player: where the city stands.
+/// The city row of a player: where the city stands and its stronghold's level.
 /// </summary>
 public class CityData : IDBRow
 {
@@ -15,5 +15,6 @@ public class CityData : IDBRow
         DatabaseTools.UpdateData(data, "x", ref x);
         DatabaseTools.UpdateData(data, "y", ref y);
         Location = new Coordinate((int)k, (int)x, (int)y);
+        DatabaseTools.UpdateData(data, "stronghold_level", ref CityManager.inst.mStronghold.mLevel);
     }
 }

@@ -3,15 +3,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical
-    }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
 
     // As NGUI's grid, it lays out its children when it starts.
     private void Start()
@@ -29,9 +21,7 @@ public class UIGrid : MonoBehaviour
             {
                 continue;
             }
-            child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(index * cellWidth, 0f, 0f)
-                : new Vector3(0f, -index * cellHeight, 0f);
+            child.localPosition = new Vector3(index * cellWidth, 0f, 0f);
             index++;
         }
     }

@@ -5,7 +5,5 @@ public class UIWidget : MonoBehaviour
 {
     public Color color { get; set; } = Color.white;
 
-    public int width { get; set; }
-
     public int height { get; set; }
 }

@@ -11,10 +11,6 @@ namespace UnityEngine
         private readonly Transform ownTransform;
         private bool selfActive = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }

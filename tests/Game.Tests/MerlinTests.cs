@@ -17,9 +17,9 @@ public class MerlinTests
 
     // Monday (day 1): technology on Sunday, dragon 3 of 5 with its daily reward today and again on
     // Thursday, equipment untouched on Tuesday.
-    private static Hashtable Status(long shopBattle = 1003, long shopExpiresIn = 600)
+    private static Hashtable Status(long shopBattle = 1003, long shopExpiresIn = 600, int day = 1)
     {
-        return Utils.Hash("day", 1, "deadline", TestGame.StartTime + 7200,
+        return Utils.Hash("day", day, "deadline", TestGame.StartTime + 7200,
             "shop", Utils.Hash("expires", TestGame.StartTime + shopExpiresIn, "battleId", shopBattle),
             "daily", new ArrayList { Entry(4, 0), Entry(1, 3, 1), Entry(2, 0), new Hashtable(), Entry(1, 3) });
     }
@@ -29,10 +29,11 @@ public class MerlinTests
         return new Hashtable { { "user", new ArrayList { Utils.Hash("uid", TestGame.Uid, "merlin_coin", merlinCoin) } } };
     }
 
-    private static GameServer Start()
+    // The login's city row gives the stronghold level; the dragon trial needs 10.
+    private static GameServer Start(int strongholdLevel = 10, int day = 1)
     {
-        GameServer server = TestGame.Start();
-        server.SetReply("Merlin:getStatus", true, Status(), User(250));
+        GameServer server = TestGame.Start(null, strongholdLevel);
+        server.SetReply("Merlin:getStatus", true, Status(day: day), User(250));
         helper.RequestMerlinStatus(null);
         return server;
     }
@@ -64,9 +65,8 @@ public class MerlinTests
         new GameObject("nameLabel").AddComponent<UILabel>().transform.SetParent(template.transform);
     }
 
-    private static MerlinTrialElement[] OpenDialog(int strongholdLevel = 10)
+    private static MerlinTrialElement[] OpenDialog()
     {
-        CityManager.inst.mStronghold.mLevel = strongholdLevel;
         Assert.NotNull(Oscillator.Instance);
         TestGame.Prefab<MerlinTrialsDialog>("Prefab/UI/MerlinTrials/MerlinTrialsDialog", "_challenge", typeof(UIButton));
         UIManager.inst.OpenDlg("MerlinTrials/MerlinTrialsDialog", null, true, true, true);
@@ -192,10 +192,16 @@ public class MerlinTests
     [Fact]
     public void ChallengeNeedsTheGroupsStrongholdLevel()
     {
-        Start();
-        MerlinTrialElement card = OpenDialog(9)[1];
+        // Tuesday's equipment trial needs 15, Sunday's technology trial 20.
+        Start(16, 2);
+        MerlinTrialElement card = OpenDialog()[2];
+        Assert.True(card._challenge.GetComponent<UIButton>().isEnabled);
+        Assert.False(card._hint.gameObject.activeSelf);
+
+        Start(16, 0);
+        card = OpenDialog()[0];
         Assert.False(card._challenge.GetComponent<UIButton>().isEnabled);
-        Assert.Equal("Requires Stronghold level 10", card._hint.text);
+        Assert.Equal("Requires Stronghold level 20", card._hint.text);
         Assert.True(card._hint.gameObject.activeSelf);
     }
 

@@ -11,7 +11,7 @@ internal static class TestGame
     public const long AllianceId = 77;
     public const long StartTime = 1700000000;
 
-    public static GameServer Start(GameServer server = null)
+    public static GameServer Start(GameServer server = null, int strongholdLevel = 0)
     {
         EngineLoop.Reset();
         if (server == null)
@@ -23,6 +23,7 @@ internal static class TestGame
         {
             { "user", new ArrayList { new Hashtable { { "uid", Uid }, { "alliance_id", AllianceId } } } },
             { "alliance", new ArrayList { new Hashtable { { "alliance_id", AllianceId }, { "name", "Lions" }, { "gift_points", 1500 } } } },
+            { "city", new ArrayList { new Hashtable { { "uid", Uid }, { "stronghold_level", strongholdLevel } } } },
         });
         GameEngine engine = new GameObject("GameEngine").AddComponent<GameEngine>();
         engine.server = server;
