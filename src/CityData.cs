@@ -7,6 +7,7 @@ using DB;
 public class CityData : IDBRow
 {
     public Coordinate Location;
+    public int StrongholdLevel;
 
     public void Decode(Hashtable data)
     {
@@ -15,6 +16,6 @@ public class CityData : IDBRow
         DatabaseTools.UpdateData(data, "x", ref x);
         DatabaseTools.UpdateData(data, "y", ref y);
         Location = new Coordinate((int)k, (int)x, (int)y);
-        DatabaseTools.UpdateData(data, "stronghold_level", ref CityManager.inst.mStronghold.mLevel);
+        DatabaseTools.UpdateData(data, "stronghold_level", ref StrongholdLevel);
     }
 }

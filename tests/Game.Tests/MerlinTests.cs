@@ -30,9 +30,9 @@ public class MerlinTests
     }
 
     // The login's city row gives the stronghold level; the dragon trial needs 10.
-    private static GameServer Start(int strongholdLevel = 10, int day = 1)
+    private static GameServer Start(int strongholdLevel = 10, int day = 1, params Hashtable[] otherCities)
     {
-        GameServer server = TestGame.Start(null, strongholdLevel);
+        GameServer server = TestGame.Start(null, strongholdLevel, otherCities);
         server.SetReply("Merlin:getStatus", true, Status(day: day), User(250));
         helper.RequestMerlinStatus(null);
         return server;
@@ -198,7 +198,8 @@ public class MerlinTests
         Assert.True(card._challenge.GetComponent<UIButton>().isEnabled);
         Assert.False(card._hint.gameObject.activeSelf);
 
-        Start(16, 0);
+        // Another player's city row, at 40, leaves the player's level as it is.
+        Start(16, 0, Utils.Hash("uid", TestGame.Uid + 1, "stronghold_level", 40));
         card = OpenDialog()[0];
         Assert.False(card._challenge.GetComponent<UIButton>().isEnabled);
         Assert.Equal("Requires Stronghold level 20", card._hint.text);

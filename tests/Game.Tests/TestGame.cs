@@ -11,9 +11,11 @@ internal static class TestGame
     public const long AllianceId = 77;
     public const long StartTime = 1700000000;
 
-    public static GameServer Start(GameServer server = null, int strongholdLevel = 0)
+    public static GameServer Start(GameServer server = null, int strongholdLevel = 0, params Hashtable[] otherCities)
     {
         EngineLoop.Reset();
+        ArrayList cities = new ArrayList { new Hashtable { { "uid", Uid }, { "stronghold_level", strongholdLevel } } };
+        cities.AddRange(otherCities);
         if (server == null)
         {
             server = new GameServer();
@@ -23,7 +25,7 @@ internal static class TestGame
         {
             { "user", new ArrayList { new Hashtable { { "uid", Uid }, { "alliance_id", AllianceId } } } },
             { "alliance", new ArrayList { new Hashtable { { "alliance_id", AllianceId }, { "name", "Lions" }, { "gift_points", 1500 } } } },
-            { "city", new ArrayList { new Hashtable { { "uid", Uid }, { "stronghold_level", strongholdLevel } } } },
+            { "city", cities },
         });
         GameEngine engine = new GameObject("GameEngine").AddComponent<GameEngine>();
         engine.server = server;
