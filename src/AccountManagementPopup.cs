@@ -30,6 +30,7 @@ public class AccountManagementPopup : Popup
         for (int i = 0; i < _totals.Count; ++i)
         {
             _totals[i].Clear();
+            Destroy(_totals[i].gameObject);
         }
         _totals.Clear();
     }

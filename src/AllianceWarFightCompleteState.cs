@@ -84,6 +84,7 @@ public class AllianceWarFightCompleteState : AllianceWarBaseState
                 renderList.Add(item);
             }
         }
+        table.Reposition();
     }
 
     public override void RefreshDataAfterReqeustCallback()

@@ -132,6 +132,7 @@ public class AllianceWarFightStartState : AllianceWarBaseState
                 this.renderList.Add(render);
             }
         }
+        table.Reposition();
     }
 
     /// <summary>

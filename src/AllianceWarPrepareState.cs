@@ -126,6 +126,7 @@ public class AllianceWarPrepareState : AllianceWarBaseState
                 dataList.Add(item);
             }
         }
+        table.Reposition();
     }
 
     private void ClearData()

@@ -94,15 +94,20 @@ public class ConfigEquipmentSets
                 // independently, so a gap at slot 2 does not stop slot 3 from loading.
                 if (ConfigManager.GetString(content, effectElementIdx[i]).Length > 0)
                 {
-                    // Enum.Parse throws on an empty or unknown condition name, which aborts the
-                    // rest of the load; the skill levels table skips such slots instead.
+                    // An empty or unknown condition name skips the slot, as the skill levels table
+                    // does, so the rest of the load goes on.
+                    Effect.ConditionType condition;
+                    if (!Enum.TryParse(ConfigManager.GetString(content, conditionElementIdx[i]), true, out condition))
+                    {
+                        continue;
+                    }
                     equipmentSet.Effects.Add(new Effect(
                         ConfigManager.GetInt(content, effectElementIdx[i]),
                         ConfigManager.GetFloat(content, effectMultiplierIdx[i]),
                         Effect.SourceType.Set,
                         equipmentSet.InternalID,
                         -1,
-                        (Effect.ConditionType)Enum.Parse(typeof(Effect.ConditionType), ConfigManager.GetString(content, conditionElementIdx[i]), true))
+                        condition)
                     );
                 }
             }

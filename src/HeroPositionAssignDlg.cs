@@ -80,6 +80,8 @@ public class HeroPositionAssignDlg : Dialog
     {
         if (_legendCardData != null)
         {
+            // The selection is kept for the reply, since OnHide clears _legendCardData.
+            var legendCardData = _legendCardData;
             // The selection is appointed to its own origin post. If another hero already holds
             // that post, this acts as a replace.
             HeroCardUtils.AppointPosition(PlayerData.inst.uid, _legendCardData.LegendId, _legendCardData.OriginPosition, (ret, data) =>
@@ -88,18 +90,18 @@ public class HeroPositionAssignDlg : Dialog
                 {
                     // The reply can arrive after the dialog is destroyed. Unity's overloaded null
                     // check catches a destroyed component, so the UI is not touched then.
-                    if (gameObject == null)
+                    if (this == null)
                     {
                         return;
                     }
                     // Clears the per-hero "new" flag once the hero has been appointed.
-                    PlayerPrefsEx.SetInt("hero_card_is_new_" + _legendCardData.LegendId.ToString(), 0);
+                    PlayerPrefsEx.SetInt("hero_card_is_new_" + legendCardData.LegendId.ToString(), 0);
                     AudioManager.Instance.StopAndPlaySound("sfx_city_hero_appoint");
                     UpdateHeroInfo();
                     UpdateAssignButtonStatus();
                     UpdateLeftUI();
                     Dictionary<string, string> para = new Dictionary<string, string>();
-                    para.Add("0", _legendCardData.HeroName);
+                    para.Add("0", legendCardData.HeroName);
                     var content = ScriptLocalization.GetWithPara("toast_hero_appoint_success", para, true);
                     UIManager.inst.toast.Show(content, null, 3.0f, true);
                 }
@@ -117,7 +119,7 @@ public class HeroPositionAssignDlg : Dialog
             {
                 if (ret)
                 {
-                    if (gameObject == null)
+                    if (this == null)
                     {
                         return;
                     }
@@ -153,6 +155,7 @@ public class HeroPositionAssignDlg : Dialog
     private void UpdateUI()
     {
         ClearData();
+        NGUITools.SetActive(_noHeroHintNode, false);
         var legendCardList = DBManager.inst.DB_LegendCard.GetLegendCardDataListByUid(PlayerData.inst.uid);
         if (legendCardList != null && legendCardList.Count > 0)
         {

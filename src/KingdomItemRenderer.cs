@@ -131,6 +131,7 @@ public class KingdomItemRenderer : MonoBehaviour
         }
         if (_time > 0)
         {
+            Oscillator.Instance.secondEvent -= Process;
             Oscillator.Instance.secondEvent += Process;
         }
     }

@@ -351,11 +351,12 @@ public class KingdomWarActivityData : ActivityBaseData
         }
 
         /// <summary>
-        /// Formats _mTime as a duration, the same way GetContent formats the seconds it has left.
+        /// Formats the time left until _mTime, the state change time, the same way GetContent
+        /// formats the seconds it has left.
         /// </summary>
         public string GetTime()
         {
-            return Utils.FormatTime(_mTime, true, false, true);
+            return Utils.FormatTime(_mTime - NetServerTime.inst.ServerTimestamp, true, false, true);
         }
 
         public bool IsInWar

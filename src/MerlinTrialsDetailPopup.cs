@@ -317,6 +317,7 @@ public class MerlinTrialsDetailPopup : UI.Popup
         {
             GameObject ability = _pool.AddChild(_table.gameObject);
             ability.SetActive(true);
+            _items.Add(ability);
 
             var id = list[i];
             var def = ConfigManager.inst.DB_Properties[id];

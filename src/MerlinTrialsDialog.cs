@@ -64,6 +64,7 @@ public class MerlinTrialsDialog : Dialog
         {
             _elements[i].Dispose();
         }
+        _elements.Clear();
         _pool.Clear();
         _grid.CleanGrid();
     }
@@ -71,8 +72,8 @@ public class MerlinTrialsDialog : Dialog
     void OnRequestCallback()
     {
         _curDay = (int)MerlinTrialsHelper.inst.Day;
-        // FindIndex returns -1 when no entry matches today. UpdateTrialInfo would then index
-        // _dailyInfos with -1.
+        // FindIndex returns -1 when no entry matches today; then no card is selected and the
+        // trial info is left as it is.
         _curIndex = MerlinTrialsHelper.inst._dailyInfos.FindIndex(i => i.day == _curDay);
 
         UpdateUI();
@@ -128,6 +129,10 @@ public class MerlinTrialsDialog : Dialog
 
     void UpdateTrialInfo()
     {
+        if (_curIndex < 0 || _curIndex >= MerlinTrialsHelper.inst._dailyInfos.Count)
+        {
+            return;
+        }
         var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get(MerlinTrialsHelper.inst._dailyInfos[_curIndex].groupId);
         if (groupInfo == null)
         {
@@ -142,6 +147,11 @@ public class MerlinTrialsDialog : Dialog
 
     void FocusItem(int index)
     {
+        if (index < 0 || index >= _elements.Count)
+        {
+            OnSelectHandler(index);
+            return;
+        }
         float elementWidth = _grid.cellWidth;
         // This is the visible width, less one cell, so that a card counts as visible only when it
         // fits whole.

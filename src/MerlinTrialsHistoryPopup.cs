@@ -84,6 +84,7 @@ public class MerlinTrialsHistoryPopup : Popup
 		{
 			if (ret)
 			{
+				ClearData();
 				if (data is Hashtable hashtable && hashtable.ContainsKey("logs"))
 				{
 					ArrayList arrayList = hashtable["logs"] as ArrayList;

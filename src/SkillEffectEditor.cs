@@ -52,6 +52,10 @@ public class SkillEffectEditor :  MonoBehaviour, IVfxTarget
 		data.targetEventId = targetEventId;
 		data.time = effectTime;
 		data.faceTarget = true;
+		if (_player != null)
+		{
+			StopSkillEffect();
+		}
 		_player = new SkillEffectPlayer();
 		_player.SetData(data);
 		_player.Play(_source, this);//_source是主体view，this是目标view
@@ -72,6 +76,10 @@ public class SkillEffectEditor :  MonoBehaviour, IVfxTarget
 		data.targetEventId = targetEventId;
 		data.time = effectTime;
 		data.faceTarget = true;
+		if (_player != null)
+		{
+			StopSkillEffect();
+		}
 		_player = new SkillEffectPlayer();
 		_player.SetData(data);
 		_player.Play(_source, transform.position);

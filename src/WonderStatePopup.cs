@@ -104,7 +104,7 @@ public class WonderStatePopup : Popup
         System.Collections.Hashtable hashtable = Utils.Hash("kingdom_id", worldId);
         DB.WonderData wonderData = DBManager.inst.DB_Wonder.Get(worldId);
         // The lock state is always read from the wonder record, even when a tower was opened.
-        if (wonderData.State == "unOpen")
+        if (wonderData != null && wonderData.State == "unOpen")
         {
             string lockTextId = "throne_introduction_description";
             if (townerId > 0)

@@ -20,12 +20,16 @@ public class UITable : MonoBehaviour
         }
     }
 
-    // Not stock NGUI: empties the table.
+    // Not stock NGUI: destroys the rows the table shows; hidden children, such as copies waiting
+    // in a pool, stay.
     public void ClearTable()
     {
-        while (transform.childCount > 0)
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
-            Destroy(transform.GetChild(0).gameObject);
+            if (transform.GetChild(i).gameObject.activeSelf)
+            {
+                Destroy(transform.GetChild(i).gameObject);
+            }
         }
     }
 

@@ -188,6 +188,7 @@ public class AllianceWarTests
         AllianceWarPrepareState state = Open().stateManager.prepareState;
         Assert.Equal("[ff9900]Opponents have been assigned.[-]", state.tipsStart.text);
         Assert.Equal(new[] { "500", "900" }, Rows(state.table).Select(r => r.oreLabel.text));
+        Assert.Equal(new[] { 0f, -100f }, Rows(state.table).Select(r => r.transform.localPosition.y));
 
         ActivityManager.Intance.allianceWar.Decode(War(-300, -200, 1000, 2000, TwoGroups, null,
             List(Utils.Hash("start_time", T - 200, "end_time", T - 100), Utils.Hash("start_time", T + 50, "end_time", T + 500))));

@@ -95,7 +95,7 @@ public class ConfigTests
     }
 
     [Fact]
-    public void SkillLevelEffectsNeedAnExactConditionName()
+    public void SkillLevelEffectsNeedAnExactConditionNameSetEffectsAKnownOne()
     {
         ConfigManager config = new ConfigManager();
         ConfigManager.inst = config;
@@ -103,6 +103,9 @@ public class ConfigTests
             10, new object[] { "lv", "9", "3", "ALL", "4", "all" }));
         Effect effect = Assert.Single(config.DB_SkillLevels[10].Effects);
         Assert.Equal(4, effect.BenefitId);
+        config.BuildDB("equipment_set", Table(new[] { "id", "benefit_id_1", "condition_1", "benefit_id_2", "condition_2" },
+            8, new object[] { "set_a", "3", "", "4", "ALL" }));
+        Assert.Equal(4, Assert.Single(config.DB_EquipmentSets[8].Effects).BenefitId);
     }
 
     private class Sample

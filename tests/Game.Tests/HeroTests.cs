@@ -154,6 +154,13 @@ public class HeroTests
         Assert.False(Widget<UIButton>(dlg, "_assignButton").isEnabled);
         Assert.False(Shown(dlg, "_heroBaseNode"));
         Assert.False(Shown(dlg, "_heroSuitNode"));
+
+        // A hero for the post comes while another dialog is on top: back on this one, the hint goes.
+        Open(2);
+        DBManager.inst.UpdateDatas(Cards(Card(Lancelot, 1, 1, 1, false)));
+        UIManager.inst.BackToPreDlg();
+        Assert.Single(dlg.GetComponentsInChildren<HeroPositionAssignSlot>());
+        Assert.False(Shown(dlg, "_noHeroHintNode"));
     }
 
     [Fact]

@@ -187,6 +187,10 @@ public class MerlinTests
         Assert.Equal(MerlinTrialsRankDlg.RankType.TOTAL, ((MerlinTrialsRankDlg.Parameter)opened).rankType);
         dlg.OnTrialsProgressClick();
         Assert.Equal(typeof(Dialog), TestGame.Screen<Dialog>().GetType());
+
+        // Wednesday has no trial: no card is selected.
+        Start(10, 3);
+        Assert.DoesNotContain(OpenDialog(), c => c._selectGO.activeSelf);
     }
 
     [Fact]

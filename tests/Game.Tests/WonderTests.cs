@@ -175,12 +175,12 @@ public class WonderTests
         payload.Dispose();
     }
 
-    private static WonderStatePopup OpenState(GameServer server, long towerId)
+    private static WonderStatePopup OpenState(GameServer server, long towerId, Hashtable payload = null)
     {
         WonderStatePopup p = TestGame.Prefab<WonderStatePopup>("Prefab/UI/Wonder/WonderStatePopup").GetComponent<WonderStatePopup>();
         p.contents = new[] { p.occupy.gameObject, p.recoders.gameObject, p.hallOfFame.gameObject };
         p.remainTime.transform.SetParent(p.content.transform);
-        server.SetReply(towerId > 0 ? "wonder:loadWonderTowerData" : "wonder:loadWonderData", true, Utils.Hash("capacity", 1500));
+        server.SetReply(towerId > 0 ? "wonder:loadWonderTowerData" : "wonder:loadWonderData", true, Utils.Hash("capacity", 1500), payload);
         UIManager.inst.OpenPopup("Wonder/WonderStatePopup", new WonderStatePopup.Parameter { worldId = 5, townerId = towerId });
         return TestGame.Screen<WonderStatePopup>();
     }
@@ -212,6 +212,16 @@ public class WonderTests
         popup.bar.SelectedIndex = 2;
         Assert.Equal(5L, server.requests.Last().postData["kingdom_id"]);
         Assert.Equal("Foo Held for 1h3m", popup.hallOfFame.rank.text);
+    }
+
+    [Fact]
+    public void StatePopupForAnUncachedWonderAsksForIt()
+    {
+        GameServer server = Start();
+        WonderStatePopup popup = OpenState(server, 0, new Hashtable { { "wonder", new ArrayList { Site(5, 0, 77, 10) } } });
+        Assert.Equal("wonder:loadWonderData", server.requests.Last().action);
+        Assert.True(popup.normal.activeSelf);
+        Assert.Equal("Throne", popup.title.text);
     }
 
     [Fact]
