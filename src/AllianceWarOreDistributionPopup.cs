@@ -29,6 +29,7 @@ public class AllianceWarOreDistributionPopup : Popup
     }
     private AllianceWarRankItemData currentAllianceData; //当前查看的同盟的数据
     private AllianceWarOreModel oreDistData; //同盟矿分配数据
+    private Hashtable oreOrgData;
     [SerializeField] private AllianceWarOreDistributionPopup.Panel panel;
     private GameObjectPool poolAllianceItem = new GameObjectPool(); //同盟的对象池
     private GameObjectPool poolBuildingItem = new GameObjectPool(); //建筑的对象池
@@ -207,8 +208,10 @@ public class AllianceWarOreDistributionPopup : Popup
         if (oreDistData == null || !CheckAlliance(data.allianceId))
             return;
 
-        // This redraws from the cached model. The model holds references to the building data
-        // objects collected in Init, not a copy of their fields.
+        // The model is built again from the last ore response, so a building built since then
+        // is collected too.
+        oreDistData = new AllianceWarOreModel();
+        oreDistData.Init(currentAllianceData.AllianceId, oreOrgData);
         UpdateBuilding();
     }
 
@@ -217,6 +220,8 @@ public class AllianceWarOreDistributionPopup : Popup
         if (oreDistData == null || !CheckAlliance(data.allianceId))
             return;
 
+        oreDistData = new AllianceWarOreModel();
+        oreDistData.Init(currentAllianceData.AllianceId, oreOrgData);
         UpdateBuilding();
     }
 
@@ -307,8 +312,9 @@ public class AllianceWarOreDistributionPopup : Popup
 
             // A fresh model is built for each selection, so buildings from the previously viewed
             // alliance never mix into the new one.
+            oreOrgData = orgData1 as Hashtable;
             oreDistData = new AllianceWarOreModel();
-            oreDistData.Init(currentAllianceData.AllianceId, orgData1 as Hashtable);
+            oreDistData.Init(currentAllianceData.AllianceId, oreOrgData);
             UpdateBuilding();
         }, true);
     }

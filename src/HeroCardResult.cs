@@ -32,22 +32,24 @@ public class HeroCardResult : MonoBehaviour
         Reset();
         m_HeroPayload = heroPayload;
         // A duplicate hero is converted into shards. The shard card is shown and a toast names the
-        // hero, the shard item and the count. This branch reads itemInfo before the null check
-        // further down.
+        // hero, the shard item and the count. Without both in the tables, no toast is shown.
         if (m_HeroPayload.type == "hero_to_chip")
         {
             m_HeroCard = CreateParliamentHeroCard();
             var component = m_HeroCard.GetComponent<ParliamentHeroCard>();
             var itemInfo = ConfigManager.inst.DB_ParliamentHero.Get(m_HeroPayload.hero_id);
             component.SetFragmentData(itemInfo, m_HeroPayload.num);
-            var chipItemInfo = ConfigManager.inst.DB_Items.GetItem(itemInfo.chipItem);
+            var chipItemInfo = itemInfo != null ? ConfigManager.inst.DB_Items.GetItem(itemInfo.chipItem) : null;
 
-            var para = new System.Collections.Generic.Dictionary<string, string>();
-            para["0"] = itemInfo.Name;
-            para["1"] = chipItemInfo.LocName;
-            para["2"] = m_HeroPayload.num.ToString();
-            var content = ScriptLocalization.GetWithPara("toast_hero_summon_duplicate_description", para, true);
-            UIManager.inst.toast.Show(content, null, 3f, false);
+            if (chipItemInfo != null)
+            {
+                var para = new System.Collections.Generic.Dictionary<string, string>();
+                para["0"] = itemInfo.Name;
+                para["1"] = chipItemInfo.LocName;
+                para["2"] = m_HeroPayload.num.ToString();
+                var content = ScriptLocalization.GetWithPara("toast_hero_summon_duplicate_description", para, true);
+                UIManager.inst.toast.Show(content, null, 3f, false);
+            }
 
             if (itemInfo != null && itemInfo.quality == 3)
             {

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A recruited hero's card: the hero's name in its quality colour, or, for shards, the shard mark
-/// and their count.
+/// A recruited hero's card: the hero's name in its quality colour (none for a hero the table lacks),
+/// or, for shards, the shard mark and their count.
 /// </summary>
 public class ParliamentHeroCard : MonoBehaviour
 {
@@ -12,8 +12,11 @@ public class ParliamentHeroCard : MonoBehaviour
 
     public void SetData(ParliamentHeroInfo info)
     {
-        _nameLabel.text = info.Name;
-        _nameLabel.color = info.QualityColor;
+        if (info != null)
+        {
+            _nameLabel.text = info.Name;
+            _nameLabel.color = info.QualityColor;
+        }
         NGUITools.SetActive(_fragmentMark, false);
         _countLabel.text = "";
     }
