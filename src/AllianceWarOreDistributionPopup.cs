@@ -300,19 +300,19 @@ public class AllianceWarOreDistributionPopup : Popup
         Hashtable postData = Utils.Hash(
                 "alliance_id", currentAllianceData.AllianceId
                 );
-        RequestManager.inst.SendRequest("AC:loadGroupOreInfo", postData, (bool result1, object orgData1) =>
+        RequestManager.inst.SendRequest("AC:loadGroupOreInfo", postData, (bool result, object orgData) =>
         {
             // The same destroyed-object guard applies here, because the ore request can finish
             // after the popup has closed.
             if (this == null)
                 return;
 
-            if (result1 == false)
+            if (result == false)
                 return;
 
             // A fresh model is built for each selection, so buildings from the previously viewed
             // alliance never mix into the new one.
-            oreOrgData = orgData1 as Hashtable;
+            oreOrgData = orgData as Hashtable;
             oreDistData = new AllianceWarOreModel();
             oreDistData.Init(currentAllianceData.AllianceId, oreOrgData);
             UpdateBuilding();

@@ -176,13 +176,13 @@ public class KingdomWarActivityData : ActivityBaseData
         {
             // This relies on the value being an ArrayList; any other type makes the cast return
             // null, and reading its Count then throws.
-            ArrayList array = source[Params.GROUP_KINGDOMS] as ArrayList;
-            for (int i = 0; i < array.Count; i++)
+            ArrayList groupKingdoms = source[Params.GROUP_KINGDOMS] as ArrayList;
+            for (int i = 0; i < groupKingdoms.Count; i++)
             {
                 KingdomInfo info = new KingdomInfo();
                 // Entries that are not tables make Decode return false and are skipped, so the
                 // list can be shorter than the array.
-                if (info.Decode(array[i] as Hashtable))
+                if (info.Decode(groupKingdoms[i] as Hashtable))
                 {
                     // Every kingdom shares the activity's war time, which is why NEXT_WORLD_TIME
                     // must be decoded before this loop.
@@ -193,7 +193,7 @@ public class KingdomWarActivityData : ActivityBaseData
         }
         // Sorted by ascending kingdom id so the display order does not depend on the order the
         // server sends.
-        _items.Sort(new System.Comparison<KingdomInfo>(Compare));
+        _items.Sort(Compare);
     }
 
     public List<KingdomInfo> Datas
@@ -267,15 +267,13 @@ public class KingdomWarActivityData : ActivityBaseData
         /// </summary>
         public string GetContent()
         {
-            string content = string.Empty;
-            int timestamp = 0;
-            Dictionary<string, string> param = new Dictionary<string, string>();
+            int leftTime = 0;
             string toLocalizationContent = string.Empty;
             string timeText = string.Empty;
 
             // The remaining time can be negative once NextTime has passed.
-            timestamp = _nextTime - NetServerTime.inst.ServerTimestamp;
-            timeText = Utils.FormatTime(timestamp, true, false, true);
+            leftTime = _nextTime - NetServerTime.inst.ServerTimestamp;
+            timeText = Utils.FormatTime(leftTime, true, false, true);
             
             if(_status == KingdomWarActivityData.Status.FIGHTING && IsInWar)
             {
@@ -444,78 +442,78 @@ public class KingdomWarActivityData : ActivityBaseData
         /// Returns false only for a null table. Any other table is accepted even if it has no keys,
         /// which leaves the id at 0.
         /// </summary>
-        public bool Decode(Hashtable souces)
+        public bool Decode(Hashtable source)
         {
-            if (souces == null)
+            if (source == null)
             {
                 return false;
             }
 
             string temp = string.Empty;
-            if (souces.ContainsKey(Params.MTIME) && souces[Params.MTIME] != null)
+            if (source.ContainsKey(Params.MTIME) && source[Params.MTIME] != null)
             {
-                temp = souces[Params.MTIME].ToString();
+                temp = source[Params.MTIME].ToString();
                 int.TryParse(temp, out _mTime);
             }
 
-            if (souces.ContainsKey(Params.KINGDOM_ID) && souces[Params.KINGDOM_ID] != null)
+            if (source.ContainsKey(Params.KINGDOM_ID) && source[Params.KINGDOM_ID] != null)
             {
-                temp = souces[Params.KINGDOM_ID].ToString();
+                temp = source[Params.KINGDOM_ID].ToString();
                 int.TryParse(temp, out _kingdomId);
             }
 
-            if (souces.ContainsKey(Params.KINGDOM_NAME) && souces[Params.KINGDOM_NAME] != null)
+            if (source.ContainsKey(Params.KINGDOM_NAME) && source[Params.KINGDOM_NAME] != null)
             {
-                _kingdomName = souces[Params.KINGDOM_NAME].ToString();
+                _kingdomName = source[Params.KINGDOM_NAME].ToString();
             }
 
-            if (souces.ContainsKey(Params.STATUS) && souces[Params.STATUS] != null)
+            if (source.ContainsKey(Params.STATUS) && source[Params.STATUS] != null)
             {
-                _status = souces[Params.STATUS].ToString();
+                _status = source[Params.STATUS].ToString();
             }
 
-            if (souces.ContainsKey(Params.SUB_STATE) && souces[Params.SUB_STATE] != null)
+            if (source.ContainsKey(Params.SUB_STATE) && source[Params.SUB_STATE] != null)
             {
-                _subState = souces[Params.SUB_STATE].ToString();
+                _subState = source[Params.SUB_STATE].ToString();
             }
 
             // There is no null check here, unlike the other keys, so a null value is left to
             // TryParseLong.
-            if (souces.ContainsKey(Params.SUB_STATE_CHANGE_TIME))
-                _sub_state_change_time = Utils.TryParseLong(souces, Params.SUB_STATE_CHANGE_TIME);
+            if (source.ContainsKey(Params.SUB_STATE_CHANGE_TIME))
+                _sub_state_change_time = Utils.TryParseLong(source, Params.SUB_STATE_CHANGE_TIME);
 
-            if (souces.ContainsKey(Params.FLAG) && souces[Params.FLAG] != null)
+            if (source.ContainsKey(Params.FLAG) && source[Params.FLAG] != null)
             {
-                _flag = souces[Params.FLAG].ToString();
+                _flag = source[Params.FLAG].ToString();
             }
 
-            if(souces.ContainsKey(Params.KING_UID) && souces[Params.KING_UID] != null)
+            if(source.ContainsKey(Params.KING_UID) && source[Params.KING_UID] != null)
             {
-                temp = souces[Params.KING_UID].ToString();
+                temp = source[Params.KING_UID].ToString();
                 int.TryParse(temp, out _kingUid);
             }
 
-            if(souces.ContainsKey(Params.PROTECTED_END_TIME) && souces[Params.PROTECTED_END_TIME] != null)
+            if(source.ContainsKey(Params.PROTECTED_END_TIME) && source[Params.PROTECTED_END_TIME] != null)
             {
-                temp = souces[Params.PROTECTED_END_TIME].ToString();
+                temp = source[Params.PROTECTED_END_TIME].ToString();
                 int.TryParse(temp, out _protectedEndTime);
             }
 
-            if (souces.ContainsKey(Params.IS_IN_WORLD_WAR) && souces[Params.IS_IN_WORLD_WAR] != null)
+            if (source.ContainsKey(Params.IS_IN_WORLD_WAR) && source[Params.IS_IN_WORLD_WAR] != null)
             {
-                temp = souces[Params.IS_IN_WORLD_WAR].ToString();
+                temp = source[Params.IS_IN_WORLD_WAR].ToString();
                 int.TryParse(temp, out _isInWar);
             }
 
-            if (souces.ContainsKey(Params.HOLD_DURATION) && souces[Params.HOLD_DURATION] != null)
+            if (source.ContainsKey(Params.HOLD_DURATION) && source[Params.HOLD_DURATION] != null)
             {
-                temp = souces[Params.HOLD_DURATION].ToString();
+                temp = source[Params.HOLD_DURATION].ToString();
                 long.TryParse(temp, out _holdDuration);
             }
 
-            if (souces.ContainsKey(Params.OCCUPY) && souces[Params.OCCUPY] != null)
+            if (source.ContainsKey(Params.OCCUPY) && source[Params.OCCUPY] != null)
             {
-                temp = souces[Params.OCCUPY].ToString();
+                temp = source[Params.OCCUPY].ToString();
                 // bool.TryParse accepts only text such as "True" or "false"; a numeric value like
                 // 1 parses as false.
                 bool.TryParse(temp, out _occupy);
@@ -523,9 +521,9 @@ public class KingdomWarActivityData : ActivityBaseData
 
             // Alliance fields are read only from a nested table; when it is absent, the previous
             // alliance values are kept.
-            if(souces.ContainsKey("occupyAlliance") && souces["occupyAlliance"] != null)
+            if(source.ContainsKey("occupyAlliance") && source["occupyAlliance"] != null)
             {
-                Hashtable table = souces["occupyAlliance"] as Hashtable;
+                Hashtable table = source["occupyAlliance"] as Hashtable;
                 if(table != null)
                 {
                     DB.DatabaseTools.UpdateData(table, "acronym", ref _acronym);

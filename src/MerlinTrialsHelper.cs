@@ -49,16 +49,16 @@ public class MerlinTrialsHelper
 	{
 		// The short date pattern follows the current culture, so this check-in only matches a
 		// value written under the same culture.
-		string value = DateTime.Now.ToString("d");
-		PlayerPrefsEx.SetStringByUid("merlin_check_in", value);
+		string today = DateTime.Now.ToString("d");
+		PlayerPrefsEx.SetStringByUid("merlin_check_in", today);
 	}
 
 	public bool IsTodayCheckedIn()
 	{
-		string stringByUid = PlayerPrefsEx.GetStringByUid("merlin_check_in");
-		string value = DateTime.Now.ToString("d");
+		string checkInDay = PlayerPrefsEx.GetStringByUid("merlin_check_in");
+		string today = DateTime.Now.ToString("d");
 		// Plain string equality, so a new local calendar day makes this false again.
-		return stringByUid.Equals(value);
+		return checkInDay.Equals(today);
 	}
 
 	public long GetCompleteNumbers(int index)
@@ -153,7 +153,6 @@ public class MerlinTrialsHelper
 	/// </summary>
 	public MerlinTrialsMainInfo LatestAvaliableTrialConfig(long group)
 	{
-		int num = ConfigManager.inst.DB_MerlinTrialsGroup.Group2Day(group);
 		long completeNumbers = GetCompleteNumbers(group);
 		List<MerlinTrialsMainInfo> allByGroup = ConfigManager.inst.DB_MerlinTrialsMain.GetAllByGroup(group);
 		if (allByGroup == null || allByGroup.Count == 0)
@@ -203,12 +202,12 @@ public class MerlinTrialsHelper
 		MerlinTrialsGroupInfo merlinTrialsGroupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get(merlinTrialsMainInfo.trialId);
 		if (merlinTrialsGroupInfo != null)
 		{
-			int num = _dailyInfos.FindIndex((MerlinDailyInfo i) => i.groupId == merlinTrialsGroupInfo.internalId);
+			int index = _dailyInfos.FindIndex((MerlinDailyInfo i) => i.groupId == merlinTrialsGroupInfo.internalId);
 			// Only raises the stored count, so a late or repeated report of an earlier battle
 			// never lowers progress.
-			if (_dailyInfos != null && num < _dailyInfos.Count && num >= 0 && merlinTrialsMainInfo.number > _dailyInfos[num].number)
+			if (_dailyInfos != null && index < _dailyInfos.Count && index >= 0 && merlinTrialsMainInfo.number > _dailyInfos[index].number)
 			{
-				_dailyInfos[num].number = merlinTrialsMainInfo.number;
+				_dailyInfos[index].number = merlinTrialsMainInfo.number;
 			}
 		}
 	}
@@ -252,15 +251,15 @@ public class MerlinTrialsHelper
 	public MerlinMonsterStatus GetMonsterStatus(long battleId)
 	{
 		MerlinTrialsMainInfo merlinTrialsMainInfo = ConfigManager.inst.DB_MerlinTrialsMain.Get(battleId);
-		MerlinTrialsMainInfo merlinTrialsMainInfo2 = LatestAvaliableTrialConfig(merlinTrialsMainInfo.trialId);
+		MerlinTrialsMainInfo latestTrialConfig = LatestAvaliableTrialConfig(merlinTrialsMainInfo.trialId);
 		// Battles before the current one are defeated and later ones are locked. The current
 		// battle counts as defeated only once the whole group is complete, because the current
 		// battle stays clamped to the last one.
-		if (merlinTrialsMainInfo.number < merlinTrialsMainInfo2.number)
+		if (merlinTrialsMainInfo.number < latestTrialConfig.number)
 		{
 			return MerlinMonsterStatus.defeated;
 		}
-		if (merlinTrialsMainInfo.number > merlinTrialsMainInfo2.number)
+		if (merlinTrialsMainInfo.number > latestTrialConfig.number)
 		{
 			return MerlinMonsterStatus.locked;
 		}
@@ -292,24 +291,23 @@ public class MerlinTrialsHelper
 
 	public bool HasUnclaimedChest(long groupId, int fromLevel, int toLevel)
 	{
-		bool flag = false;
+		bool hasUnclaimedChest = false;
 		for (int i = fromLevel; i <= toLevel; i++)
 		{
 			// Stops at the first level that has a claimable chest.
-			flag |= HasUnclaimedChest(groupId, i);
-			if (flag)
+			hasUnclaimedChest |= HasUnclaimedChest(groupId, i);
+			if (hasUnclaimedChest)
 			{
 				break;
 			}
 		}
-		return flag;
+		return hasUnclaimedChest;
 	}
 
 	public MerlinChestStatus GetChestStatus(long battleId)
 	{
 		MerlinTrialsMainInfo merlinTrialsMainInfo = ConfigManager.inst.DB_MerlinTrialsMain.Get(battleId);
 		long trialId = merlinTrialsMainInfo.trialId;
-		int num = ConfigManager.inst.DB_MerlinTrialsGroup.Group2Day(trialId);
 		long completeNumbers = GetCompleteNumbers(trialId);
 		// A chest stays not_ready until its battle number is within the completed count.
 		if (merlinTrialsMainInfo.number > completeNumbers)
@@ -320,12 +318,12 @@ public class MerlinTrialsHelper
 		{
 			return MerlinChestStatus.can_claim;
 		}
-		List<int> list = _cliamedChestDic[trialId];
+		List<int> claimedBattles = _cliamedChestDic[trialId];
 		int i = 0;
-		for (int count = list.Count; i < count; i++)
+		for (int count = claimedBattles.Count; i < count; i++)
 		{
 			// Claimed ids are stored as int and widened to compare against the long battle id.
-			if (battleId == list[i])
+			if (battleId == claimedBattles[i])
 			{
 				return MerlinChestStatus.claimed;
 			}
@@ -379,14 +377,14 @@ public class MerlinTrialsHelper
 
 	public void RequestCombat(long battleId, Action<object> callback)
 	{
-		MessageHub.inst.GetPortByAction("Merlin:combat").SendRequest(Utils.Hash("battleId", battleId, "uid", PlayerData.inst.uid), delegate(bool ret, object resposne)
+		MessageHub.inst.GetPortByAction("Merlin:combat").SendRequest(Utils.Hash("battleId", battleId, "uid", PlayerData.inst.uid), delegate(bool ret, object response)
 		{
 			if (ret)
 			{
-				Decode(resposne as Hashtable);
+				Decode(response as Hashtable);
 				if (callback != null)
 				{
-					callback(resposne);
+					callback(response);
 				}
 			}
 		});
@@ -422,9 +420,9 @@ public class MerlinTrialsHelper
 			// The server list replaces the stored one rather than adding to it. Items that fail to
 			// parse are stored as 0.
 			_cliamedChestDic[groupId].Clear();
-			ArrayList obj = data["rewardedBattles"] as ArrayList;
+			ArrayList rewardedBattles = data["rewardedBattles"] as ArrayList;
 			{
-				foreach (object item in obj)
+				foreach (object item in rewardedBattles)
 				{
 					int result = 0;
 					int.TryParse(item.ToString(), out result);
@@ -469,15 +467,15 @@ public class MerlinTrialsHelper
 		{
 			return;
 		}
-		long output = 0L;
-		if (DatabaseTools.UpdateData(orgData, "day", ref output))
+		long day = 0L;
+		if (DatabaseTools.UpdateData(orgData, "day", ref day))
 		{
-			Day = output;
+			Day = day;
 		}
-		long output2 = 0L;
-		if (DatabaseTools.UpdateData(orgData, "deadline", ref output2))
+		long deadline = 0L;
+		if (DatabaseTools.UpdateData(orgData, "deadline", ref deadline))
 		{
-			Deadline = output2;
+			Deadline = deadline;
 		}
 		if (orgData.ContainsKey("shop"))
 		{
@@ -485,27 +483,27 @@ public class MerlinTrialsHelper
 		}
 		if (orgData.ContainsKey("daily"))
 		{
-			ArrayList arrayList = orgData["daily"] as ArrayList;
+			ArrayList daily = orgData["daily"] as ArrayList;
 			// The list is rebuilt only when "daily" is present. Each array position is a day, and
 			// each key inside that day is a group id string, so one day can add several entries.
 			_dailyInfos.Clear();
 			int i = 0;
-			int count = arrayList.Count;
+			int count = daily.Count;
 			while (i < count)
 			{
-				Hashtable hashtable = arrayList[i] as Hashtable;
-				foreach (string key2 in hashtable.Keys)
+				Hashtable dayGroups = daily[i] as Hashtable;
+				foreach (string groupKey in dayGroups.Keys)
 				{
 					MerlinDailyInfo merlinDailyInfo = new MerlinDailyInfo();
-					DatabaseTools.UpdateData(hashtable[key2] as Hashtable, "number", ref merlinDailyInfo.number);
-					DatabaseTools.UpdateData(hashtable[key2] as Hashtable, "rewardable", ref merlinDailyInfo.rewardable);
-					long num = long.Parse(key2);
-					DatabaseTools.UpdateData(hashtable[key2] as Hashtable, "rank", ref merlinDailyInfo.rank);
+					DatabaseTools.UpdateData(dayGroups[groupKey] as Hashtable, "number", ref merlinDailyInfo.number);
+					DatabaseTools.UpdateData(dayGroups[groupKey] as Hashtable, "rewardable", ref merlinDailyInfo.rewardable);
+					long groupId = long.Parse(groupKey);
+					DatabaseTools.UpdateData(dayGroups[groupKey] as Hashtable, "rank", ref merlinDailyInfo.rank);
 					// A group counts as complete when its server count equals its configured
 					// battle count.
-					_groupCompleteDict[num] = (merlinDailyInfo.number == GetTotalBattleCount(num));
+					_groupCompleteDict[groupId] = (merlinDailyInfo.number == GetTotalBattleCount(groupId));
 					merlinDailyInfo.day = i;
-					merlinDailyInfo.groupId = num;
+					merlinDailyInfo.groupId = groupId;
 					_dailyInfos.Add(merlinDailyInfo);
 				}
 				i++;
@@ -519,18 +517,18 @@ public class MerlinTrialsHelper
 
 	public bool ShouldShowMysteryShop()
 	{
-		bool flag = false;
+		bool hasIap = false;
 		MerlinTrialsMainInfo merlinTrialsMainInfo = ConfigManager.inst.DB_MerlinTrialsMain.Get(GetMysteryShopBattleId());
 		if (merlinTrialsMainInfo != null)
 		{
 			for (int i = 0; i < merlinTrialsMainInfo.IapIdArray.Length; i++)
 			{
-				flag |= (merlinTrialsMainInfo.IapIdArray[i] > 0);
+				hasIap |= (merlinTrialsMainInfo.IapIdArray[i] > 0);
 			}
 		}
 		// The shop shows only if its battle has at least one positive IAP id and its expiry is
 		// still ahead of server time. Missing shop data gives 0, which hides it.
-		return flag && GetMysteryShopEndTime() > NetServerTime.inst.ServerTimestamp;
+		return hasIap && GetMysteryShopEndTime() > NetServerTime.inst.ServerTimestamp;
 	}
 
 	public int GetMysteryShopBattleId()

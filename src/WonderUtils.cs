@@ -265,12 +265,11 @@ public static class WonderUtils
     {
         var kingdomListStr = string.Empty;
         if (kingdomList == null) { return; }
-        var kingList = kingdomList;
 
-        for (int i = 0; i < kingList.Count; i++)
+        for (int i = 0; i < kingdomList.Count; i++)
         {
-            kingdomListStr += (string.Format("#{0}", kingList[i].ToString()));
-            if (i < kingList.Count - 1)
+            kingdomListStr += (string.Format("#{0}", kingdomList[i].ToString()));
+            if (i < kingdomList.Count - 1)
             {
                 kingdomListStr += ",";
             }
@@ -328,11 +327,11 @@ public static class WonderUtils
     public static int GetWonderOccupyCount(long worldId, long allianceId)
     {
         int count = 0;
-        long startTime = ConfigManager.inst.DB_GameConfig.GetLongValue("wonder_defense_benefit_valuable_time", 0);
+        long minHoldTime = ConfigManager.inst.DB_GameConfig.GetLongValue("wonder_defense_benefit_valuable_time", 0);
         for (int i = 1; i <= 4; i++)
         {
             var towerData = DBManager.inst.DB_WonderTower.Get(i, worldId);
-            if (towerData != null && towerData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - towerData.HoldStartTime >= startTime)
+            if (towerData != null && towerData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - towerData.HoldStartTime >= minHoldTime)
             {
                 if (allianceId <= 0 || (allianceId > 0 && allianceId == towerData.OWNER_ALLIANCE_ID))
                     count++;
@@ -340,7 +339,7 @@ public static class WonderUtils
         }
 
         var wonderData = DBManager.inst.DB_Wonder.Get(worldId);
-        if (wonderData != null && wonderData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - wonderData.HoldStartTime >= startTime)
+        if (wonderData != null && wonderData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - wonderData.HoldStartTime >= minHoldTime)
         {
             if (allianceId <= 0 || (allianceId > 0 && allianceId == wonderData.OWNER_ALLIANCE_ID))
                 count++;
@@ -442,14 +441,14 @@ public static class WonderUtils
     /// </summary>
     public static bool IsWonderBenefitAvailableByTile(TileData tileData)
     {
-        long startTime = ConfigManager.inst.DB_GameConfig.GetLongValue("wonder_defense_benefit_valuable_time", 0);
+        long minHoldTime = ConfigManager.inst.DB_GameConfig.GetLongValue("wonder_defense_benefit_valuable_time", 0);
         if (tileData != null)
         {
-            if (tileData.WonderTowerData != null && tileData.WonderTowerData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - tileData.WonderTowerData.HoldStartTime >= startTime)
+            if (tileData.WonderTowerData != null && tileData.WonderTowerData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - tileData.WonderTowerData.HoldStartTime >= minHoldTime)
             {
                 return true;
             }
-            if (tileData.WonderData != null && tileData.WonderData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - tileData.WonderData.HoldStartTime >= startTime)
+            if (tileData.WonderData != null && tileData.WonderData.OWNER_ALLIANCE_ID > 0 && NetServerTime.inst.ServerTimestamp - tileData.WonderData.HoldStartTime >= minHoldTime)
             {
                 return true;
             }
@@ -692,7 +691,7 @@ public static class WonderUtils
         long allianceId = GetWonderOwnerAllianceId(tileData);
         // Keyed by map tile ID so the tile passed in can find its own start time below. Only sites
         // owned by the same alliance as this tile are collected.
-        Dictionary<long, long> waitSortStartTimeList = new Dictionary<long, long>();
+        Dictionary<long, long> startTimeByTile = new Dictionary<long, long>();
         for (int i = 1; i <= 4; i++)
         {
             var towerData = DBManager.inst.DB_WonderTower.Get(i, tileData.Location.K);
@@ -700,8 +699,8 @@ public static class WonderUtils
             {
                 var towerLocation = WonderUtils.GetWonderTowerLocation(i);
                 towerLocation.K = tileData.Location.K;
-                var tower = PVPMapData.MapData.GetTileAt(towerLocation);
-                waitSortStartTimeList.Add(tower.TileID, towerData.HoldStartTime);
+                var towerTile = PVPMapData.MapData.GetTileAt(towerLocation);
+                startTimeByTile.Add(towerTile.TileID, towerData.HoldStartTime);
             }
         }
         var wonderData = DBManager.inst.DB_Wonder.Get(tileData.Location.K);
@@ -709,8 +708,8 @@ public static class WonderUtils
         {
             var wonderLocation = WonderUtils.GetWonderLocation();
             wonderLocation.K = tileData.Location.K;
-            var tower = PVPMapData.MapData.GetTileAt(wonderLocation);
-            waitSortStartTimeList.Add(tower.TileID, wonderData.HoldStartTime);
+            var wonderTile = PVPMapData.MapData.GetTileAt(wonderLocation);
+            startTimeByTile.Add(wonderTile.TileID, wonderData.HoldStartTime);
         }
         int effectiveCounts = 0;
 
@@ -722,7 +721,7 @@ public static class WonderUtils
                 break;
             }
         }
-        foreach (var item in waitSortStartTimeList)
+        foreach (var item in startTimeByTile)
         {
             if (item.Key == tileData.TileID)
             {
@@ -730,19 +729,19 @@ public static class WonderUtils
             }
         }
 
-        List<long> waitSortStartTimeListValue = waitSortStartTimeList.Values.ToList();
-        waitSortStartTimeListValue.Sort((x, y) =>
+        List<long> sortedStartTimes = startTimeByTile.Values.ToList();
+        sortedStartTimes.Sort((x, y) =>
         {
             return x.CompareTo(y);
         });
 
         // result is 0 when this tile is not among the collected sites, so in that case the
         // threshold time is returned.
-        if (effectiveCounts > 0 && effectiveCounts <= waitSortStartTimeListValue.Count)
+        if (effectiveCounts > 0 && effectiveCounts <= sortedStartTimes.Count)
         {
-            if (result <= waitSortStartTimeListValue[effectiveCounts - 1])
+            if (result <= sortedStartTimes[effectiveCounts - 1])
             {
-                return waitSortStartTimeListValue[effectiveCounts - 1];
+                return sortedStartTimes[effectiveCounts - 1];
             }
         }
 
