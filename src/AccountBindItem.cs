@@ -81,16 +81,16 @@ public class AccountBindItem : MonoBehaviour
         }
         else
         {
-            var typeNameuStr = "account_not_bound_status";
+            var typeNameStr = "account_not_bound_status";
             if (_currentType == FunplusAccountType.FPAccountTypeKingsGroup)
             {
                 if (AccountManager.Instance.HasRewards)
                 {
-                    typeNameuStr = "account_not_bound_reward_description";
+                    typeNameStr = "account_not_bound_reward_description";
                 }
             }
 
-            typeName.text = I2.Loc.ScriptLocalization.Get(typeNameuStr);
+            typeName.text = I2.Loc.ScriptLocalization.Get(typeNameStr);
             typeName.color = Color.red;
         }
     }
@@ -119,11 +119,10 @@ public class AccountBindItem : MonoBehaviour
     {
         var warning = I2.Loc.ScriptLocalization.Get("account_warning_title");
         var description = I2.Loc.ScriptLocalization.Get("account_warning_unbind_description");
-        // These names are the reverse of their texts: the first button reads cancel and the second
-        // reads confirm.
-        var ok = I2.Loc.ScriptLocalization.Get("id_uppercase_cancel");
-        var cancel = I2.Loc.ScriptLocalization.Get("id_uppercase_confirm");
-        UIManager.inst.ShowConfirmationBox(warning, description, ok, cancel, ChooseConfirmationBox.ButtonState.OK_CANCEL, null, UnBindAccount);
+        // The first button reads cancel and the second reads confirm.
+        var cancel = I2.Loc.ScriptLocalization.Get("id_uppercase_cancel");
+        var ok = I2.Loc.ScriptLocalization.Get("id_uppercase_confirm");
+        UIManager.inst.ShowConfirmationBox(warning, description, cancel, ok, ChooseConfirmationBox.ButtonState.OK_CANCEL, null, UnBindAccount);
     }
 
     private void UnBindAccount()
@@ -142,7 +141,7 @@ public class AccountBindItem : MonoBehaviour
             var description = I2.Loc.ScriptLocalization.Get("account_switch_binding_notice");
             var ok = I2.Loc.ScriptLocalization.Get("id_uppercase_confirm");
             var cancel = I2.Loc.ScriptLocalization.Get("id_uppercase_cancel");
-            // Same reversed order as ShowWarning: the cancel text goes first, the confirm text
+            // Same order as ShowWarning: the cancel text goes first, the confirm text
             // second.
             UIManager.inst.ShowConfirmationBox(warning, description, cancel, ok,
                 ChooseConfirmationBox.ButtonState.OK_CANCEL, null, Bind);

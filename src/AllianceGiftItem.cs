@@ -130,11 +130,7 @@ public class AllianceGiftItem : MonoBehaviour
                 {
                     clearedRewardName = ScriptLocalization.Get(clearedItemInfo.Loc_Name_Id, true);
                 }
-                mDescription.text = string.Format("{0} x {1}            [dd0000]Expired!", new object[]
-                {
-                    count,
-                    clearedRewardName
-                });
+                mDescription.text = string.Format("{0} x {1}            [dd0000]Expired!", count, clearedRewardName);
                 break;
         }
     }

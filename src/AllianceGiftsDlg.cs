@@ -77,7 +77,7 @@ public class AllianceGiftsDlg : Dialog
         int totalPoint = giftConfig.GetDataByLevel(gift_level + 1).Total_Gift_Value;
         mGiftLevelLabel.text = string.Format("Gift Level {0} : {1} / {2}", gift_level, Utils.FormatThousands(allianceData.giftPoints.ToString()), totalPoint);
         // Example: 1500 points against a next-level total of 3000 gives a fill of 0.5.
-        mGiftLevelBar.fillAmount = (float)allianceData.giftPoints / (float)totalPoint;
+        mGiftLevelBar.fillAmount = (float)allianceData.giftPoints / totalPoint;
 
         Dictionary<long, AllianceGiftData>.ValueCollection gifts = DBManager.inst.DB_AllianceGift.Values;
         if (gifts.Count == 0)

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using System;
 using System.Linq;
-using Unity2;
 
 public abstract class AllianceWarBaseState : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Unity2;
 using UI;
 using I2.Loc;
 
@@ -74,7 +73,7 @@ public class AllianceWarFightCompleteState : AllianceWarBaseState
             for (int i = 0; i < allianceWarData.HistoryGroupDataList.Count; i++)
             {
                 // Rows are ranked from 1 in list order and passed true for history display.
-                var go = GameObject.Instantiate(itemPrefab) as GameObject;
+                var go = GameObject.Instantiate(itemPrefab);
                 go.SetActive(true);
                 go.transform.parent = table.transform;
                 go.transform.localScale = new Vector3(0.9f, 0.9f, 1f);

@@ -118,7 +118,7 @@ public class AllianceWarFightStartState : AllianceWarBaseState
         {
             for (int i = 0; i < allianceWarData.GroupDataList.Count; ++i)
             {
-                GameObject obj = GameObject.Instantiate(itemPrefab) as GameObject;
+                GameObject obj = GameObject.Instantiate(itemPrefab);
                 obj.SetActive(true);
                 obj.transform.parent = table.transform;
                 obj.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
@@ -205,10 +205,10 @@ public class AllianceWarFightStartState : AllianceWarBaseState
 
     public void OnViewScoreBtnClicked()
     {
-        AllianceRewardDistributionPopup.Parameter p = new AllianceRewardDistributionPopup.Parameter();
-        p.roundData = ActivityManager.Intance.PeakednessBattle.CurrentRoundData;
-        p.isWarRuning = true;
-        UIManager.inst.OpenPopup("AllianceWar/AllianceRewardDistributionPopup", p);
+        AllianceRewardDistributionPopup.Parameter param = new AllianceRewardDistributionPopup.Parameter();
+        param.roundData = ActivityManager.Intance.PeakednessBattle.CurrentRoundData;
+        param.isWarRuning = true;
+        UIManager.inst.OpenPopup("AllianceWar/AllianceRewardDistributionPopup", param);
     }
 
     /// <summary>
@@ -216,14 +216,14 @@ public class AllianceWarFightStartState : AllianceWarBaseState
     /// RefreshGroupingDatas; if the list changes after Show, the wrong row is refreshed or the
     /// index goes out of range.
     /// </summary>
-    void UpdateAllianceOreCount(long alliandID)
+    void UpdateAllianceOreCount(long allianceID)
     {
         if (null != allianceWarData.GroupDataList)
         {
             for (int i = 0; i < allianceWarData.GroupDataList.Count; ++i)
             {
                 long id = allianceWarData.GroupDataList[i].alliance_id;
-                if (id == alliandID)
+                if (id == allianceID)
                 {
                     long allOreAmount = AllianceBuildUtils.GetAllianceTotalLeftOreAmount(id);
                     allianceWarData.GroupDataList[i].ore = allOreAmount;

@@ -148,7 +148,7 @@ public class AllianceWarMainDlg : UI.Dialog {
 		var warData = ActivityManager.Intance.PeakednessBattle;
 		var roundData = warData.CurrentRoundData;
 		if(roundData != null) {
-			var roundType = (int)roundData.RoundType;
+			var roundType = roundData.RoundType;
 			parameter.AllRewardData = ConfigManager.inst.DB_Anniversary2RankRewards.GetDatas (roundType);
 			parameter._RoundData = roundData;
 		}
@@ -177,17 +177,17 @@ public class AllianceWarMainDlg : UI.Dialog {
 		if (ActivityManager.Intance.PeakednessBattle.IsOpend) {
 			RoundData roundData = ActivityManager.Intance.PeakednessBattle.CurrentRoundData;
 			if(roundData != null) {
-				rewardInfoList = ConfigManager.inst.DB_Anniversary2ScoreRewards.GetRewardInfoList ((int)(roundData.RoundType));
+				rewardInfoList = ConfigManager.inst.DB_Anniversary2ScoreRewards.GetRewardInfoList (roundData.RoundType);
 			}
 		}
 
 		int claimableCount = 0;
 		var claimedRewardList = AllianceWarPayload.Instance.CliamedRewardList;
-		foreach (var i in rewardInfoList) {
+		foreach (var rewardInfo in rewardInfoList) {
 			// The check is strictly greater, so a score exactly equal to ScoreReq is not counted.
 			// Example: score 100 with ScoreReq 100 gives no red dot. A claimed ID is never
 			// counted.
-			if (userScore > i.ScoreReq && !claimedRewardList.Contains (i.ID)) {
+			if (userScore > rewardInfo.ScoreReq && !claimedRewardList.Contains (rewardInfo.ID)) {
 				claimableCount++;
 			}
 		}

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Unity2;
 using UI;
 
 public class AllianceWarNotOpenState : AllianceWarBaseState

@@ -57,9 +57,9 @@ public class AllianceWarOreDetailPopup : UI.Popup
 	{
 		// Every child panel is forced to sorting order 10 so the popup draws above other UI.
 		UIPanel[] panels = GetComponentsInChildren<UIPanel>();
-		foreach (var one in panels)
+		foreach (var panel in panels)
 		{
-			one.sortingOrder = 10;
+			panel.sortingOrder = 10;
 		}
 	}
 
@@ -134,27 +134,27 @@ public class AllianceWarOreDetailPopup : UI.Popup
 		// Plunder stops once the ore ratio falls to the configured minimum. Example: 20/100 = 0.2
 		// with a minimum of 0.2 shows a speed of 0. If recommandOre is 0, the ratio is infinity or
 		// NaN and the speed is kept.
-		if((double)currentOre / (double)recommandOre <= _miniRate) {
+		if((double)currentOre / recommandOre <= _miniRate) {
 			lostSpeed = 0;
 		}
 		// Only a positive surplus adds the red overload note. For example, 150 current against 100
 		// recommended appends 50.
-		long extramount = currentOre - recommandOre;
+		long extraAmount = currentOre - recommandOre;
 
 		_stringParameter.Clear();
 		_stringParameter.Add("0", recommandOre.ToString());
 		_labelRecommandCount.text = I2.Loc.ScriptLocalization.GetWithPara("alliance_war_recommended_amount_status", _stringParameter, true);
 
-		string currnetStr = "";
+		string currentStr = "";
 		_stringParameter.Clear();
 		_stringParameter.Add("0", currentOre.ToString());
-		currnetStr = I2.Loc.ScriptLocalization.GetWithPara("alliance_war_current_amount_status", _stringParameter, true);
-		if (extramount > 0) {
+		currentStr = I2.Loc.ScriptLocalization.GetWithPara("alliance_war_current_amount_status", _stringParameter, true);
+		if (extraAmount > 0) {
 			_stringParameter.Clear();
-			_stringParameter.Add("0", extramount.ToString());
-			currnetStr += string.Format("([FF0000]{0}[-])", I2.Loc.ScriptLocalization.GetWithPara("alliance_wr_overload_name", _stringParameter, true));
+			_stringParameter.Add("0", extraAmount.ToString());
+			currentStr += string.Format("([FF0000]{0}[-])", I2.Loc.ScriptLocalization.GetWithPara("alliance_wr_overload_name", _stringParameter, true));
 		}
-		_labelCurrentCount.text = currnetStr;
+		_labelCurrentCount.text = currentStr;
 
 		_stringParameter.Clear();
 		_stringParameter.Add("0", lostSpeed.ToString());
@@ -196,12 +196,12 @@ public class AllianceWarOreDetailPopup : UI.Popup
 		}
 		benefitRate = Clamp(benefitRate, 0, 2);
 
-		foreach (var one in _allBenefits)
+		foreach (var benefit in _allBenefits)
 		{
 			GameObject defenderItem = _defenderBenefitItemPool.AddChild(_tableDefenderBenefit.gameObject);
 			defenderItem.SetActive(true);
 			AllianceWarBenefitItem defenderController = defenderItem.GetComponent<AllianceWarBenefitItem>();
-			defenderController.SetData(one.propertyDefinition, one.value * benefitRate);
+			defenderController.SetData(benefit.propertyDefinition, benefit.value * benefitRate);
 			_allDefenderBenefit.Add(defenderController);
 		}
 		_tableDefenderBenefit.Reposition();
@@ -229,13 +229,13 @@ public class AllianceWarOreDetailPopup : UI.Popup
 		}
 		benefitRate = Clamp(benefitRate, 0, 2);
 
-		foreach (var one in _allBenefits)
+		foreach (var benefit in _allBenefits)
 		{
-			GameObject defenderItem = _attackerBenefitItemPool.AddChild(_tableAttackerBenefit.gameObject);
-			defenderItem.SetActive(true);
-			AllianceWarBenefitItem defenderController = defenderItem.GetComponent<AllianceWarBenefitItem>();
-			defenderController.SetData(one.propertyDefinition, one.value  * benefitRate);
-			_allAttackeBenefit.Add(defenderController);
+			GameObject attackerItem = _attackerBenefitItemPool.AddChild(_tableAttackerBenefit.gameObject);
+			attackerItem.SetActive(true);
+			AllianceWarBenefitItem attackerController = attackerItem.GetComponent<AllianceWarBenefitItem>();
+			attackerController.SetData(benefit.propertyDefinition, benefit.value  * benefitRate);
+			_allAttackeBenefit.Add(attackerController);
 		}
 		_tableAttackerBenefit.Reposition();
 	}

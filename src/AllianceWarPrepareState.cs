@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Unity2;
 using UI;
 using I2.Loc;
 
@@ -19,7 +18,7 @@ public class AllianceWarPrepareState : AllianceWarBaseState
     private const string VIEW_SCORE = "alliance_warfare_member_score_button";
     private const string VIEW_MINE = "alliance_warfare_ore_distribution_button";
 
-    List<GroupItemRender> dataList = new List<GroupItemRender>();
+    List<GroupItemRender> renderList = new List<GroupItemRender>();
 
     public void Start()
     {
@@ -72,7 +71,7 @@ public class AllianceWarPrepareState : AllianceWarBaseState
         dicParam.Add("0", Utils.FormatTime(duration, true, true, true));
         state.text = I2.Loc.ScriptLocalization.GetWithPara("alliance_warfare_preparing_status", dicParam, true);
 
-        // Add signup finshed descrition
+        // Add signup finished description
         tipsStart.text = ColorConstant.FormatWithColor(Utils.XLAT(ASSIGNED_DESCRIPTION), ColorConstant.Orange);
     }
 
@@ -114,7 +113,7 @@ public class AllianceWarPrepareState : AllianceWarBaseState
         {
             for (int i = 0; i < allianceWarData.GroupDataList.Count; i++)
             {
-                var go = GameObject.Instantiate(itemPrefab) as GameObject;
+                var go = GameObject.Instantiate(itemPrefab);
                 go.SetActive(true);
                 go.transform.parent = table.transform;
                 go.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
@@ -123,7 +122,7 @@ public class AllianceWarPrepareState : AllianceWarBaseState
                 // Unlike the finished state, no rank is passed, so rows show the current grouping,
                 // not history.
                 item.FeedData(allianceWarData.GroupDataList[i]);
-                dataList.Add(item);
+                renderList.Add(item);
             }
         }
         table.Reposition();
@@ -131,13 +130,13 @@ public class AllianceWarPrepareState : AllianceWarBaseState
 
     private void ClearData()
     {
-        for (int i = 0; i < dataList.Count; i++)
+        for (int i = 0; i < renderList.Count; i++)
         {
-            dataList[i].gameObject.transform.parent = null;
-            dataList[i].gameObject.SetActive(false);
-            Destroy(dataList[i].gameObject);
+            renderList[i].gameObject.transform.parent = null;
+            renderList[i].gameObject.SetActive(false);
+            Destroy(renderList[i].gameObject);
         }
-        dataList.Clear();
+        renderList.Clear();
     }
 
     public void OnViewMineBtnClicked()

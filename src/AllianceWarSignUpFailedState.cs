@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Unity2;
 using I2.Loc;
 
 public class AllianceWarSignUpFailedState : AllianceWarBaseState

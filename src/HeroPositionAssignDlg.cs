@@ -54,10 +54,10 @@ public class HeroPositionAssignDlg : Dialog
     public override void OnShow(UIControler.UIParameter orgParam)
     {
         base.OnShow(orgParam);
-        Parameter parambase = orgParam as Parameter;
-        if (parambase != null)
+        Parameter param = orgParam as Parameter;
+        if (param != null)
         {
-            _heroPosition = parambase.heroPosition;
+            _heroPosition = param.heroPosition;
         }
         UpdatePanelInfo();
         UpdateUI();

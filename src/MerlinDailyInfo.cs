@@ -12,7 +12,7 @@ public class MerlinDailyInfo
     /// </summary>
     public long rewardable;
 
-    // Record target broupId
+    // Record target groupId
     public long groupId;
 
     // Rank

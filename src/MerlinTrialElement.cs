@@ -59,10 +59,10 @@ public class MerlinTrialElement : ComponentRenderBase
         var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get(MerlinTrialsHelper.inst._dailyInfos[_elementData.index].groupId);
         BuilderFactory.Instance.HandyBuild(_imageTexture, groupInfo.ImagePath, null);
         _trialName.text = groupInfo.LocName;
-        long v = MerlinTrialsHelper.inst.GetCompleteNumbers(_elementData.index);
+        long completeNumbers = MerlinTrialsHelper.inst.GetCompleteNumbers(_elementData.index);
         int max = ConfigManager.inst.DB_MerlinTrialsMain.GetMaxNumByGroupId(groupInfo.internalId);
         var dict = new Dictionary<string, string>();
-        dict.Add("0", v.ToString());
+        dict.Add("0", completeNumbers.ToString());
         dict.Add("1", max.ToString());
         // The localized string takes "0" as the cleared count and "1" as the group's maximum,
         // giving for example "3/10".
@@ -162,11 +162,11 @@ public class MerlinTrialElement : ComponentRenderBase
     /// </summary>
     public void OnCheckClick()
     {
-        int index = _elementData.day;
+        int day = _elementData.day;
         long currentDay = MerlinTrialsHelper.inst.Day;
         long groupId = MerlinTrialsHelper.inst._dailyInfos[_elementData.index].groupId;
         var listGroupId = ConfigManager.inst.DB_MerlinTrialsGroup.Day2Group(currentDay);
-        if (index != currentDay && listGroupId.Contains(groupId))
+        if (day != currentDay && listGroupId.Contains(groupId))
         {
             UIManager.inst.toast.Show(Utils.XLAT("toast_same_trial_reopen"));
             return;
@@ -250,14 +250,14 @@ public class MerlinTrialElement : ComponentRenderBase
             return;
         }
 
-        long v = MerlinTrialsHelper.inst.GetCompleteNumbers(_elementData.index);
+        long completeNumbers = MerlinTrialsHelper.inst.GetCompleteNumbers(_elementData.index);
         var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get(MerlinTrialsHelper.inst._dailyInfos[_elementData.index].groupId);
         MerlinTrialsMainInfo merlinMainInfo = null;
         if (groupInfo != null)
         {
             // The reward row is looked up by the number of clears so far. With no match, nothing
             // opens.
-            merlinMainInfo = ConfigManager.inst.DB_MerlinTrialsMain.GetByNumber(groupInfo.internalId, v);
+            merlinMainInfo = ConfigManager.inst.DB_MerlinTrialsMain.GetByNumber(groupInfo.internalId, completeNumbers);
         }
 
         if (merlinMainInfo != null)
@@ -266,7 +266,7 @@ public class MerlinTrialElement : ComponentRenderBase
             {
                 indexOfData = _elementData.index,
                 dayOfWeek = _elementData.day,
-                challengeCount = v,
+                challengeCount = completeNumbers,
                 merlinMainInfo = merlinMainInfo,
                 onRewardClaimedSuccess = OnDailyRewardClaimed,
             });

@@ -69,8 +69,8 @@ public class MerlinTrialsDetailPopup : UI.Popup
         if (ht.ContainsKey("equipment"))
         {
             var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get("merlin_trial_equipment");
-            var equimentHT = ht["equipment"] as Hashtable;
-            ParseDataSingle(equimentHT, groupInfo.internalId);
+            var equipmentHT = ht["equipment"] as Hashtable;
+            ParseDataSingle(equipmentHT, groupInfo.internalId);
         }
         if (ht.ContainsKey("gemstone"))
         {
@@ -87,26 +87,26 @@ public class MerlinTrialsDetailPopup : UI.Popup
         if (ht.ContainsKey("construction"))
         {
             var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get("merlin_trial_construction");
-            var valueHT = ht["construction"] as Hashtable;
-            ParseDataSingle(valueHT, groupInfo.internalId);
+            var constructionHT = ht["construction"] as Hashtable;
+            ParseDataSingle(constructionHT, groupInfo.internalId);
         }
         if (ht.ContainsKey("equip_gem"))
         {
             var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get("merlin_trial_equip_gem");
-            var value = ht["equip_gem"] as Hashtable;
-            ParseDataSingle(value, groupInfo.internalId);
+            var equipGemHT = ht["equip_gem"] as Hashtable;
+            ParseDataSingle(equipGemHT, groupInfo.internalId);
         }
         if (ht.ContainsKey("parliament_hero"))
         {
             var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get("merlin_trial_parliament_hero");
-            var value = ht["parliament_hero"] as Hashtable;
-            ParseDataSingle(value, groupInfo.internalId);
+            var parliamentHeroHT = ht["parliament_hero"] as Hashtable;
+            ParseDataSingle(parliamentHeroHT, groupInfo.internalId);
         }
         if (ht.ContainsKey("avalon_artifact"))
         {
             var groupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get("merlin_trial_avalon_artifact");
-            var value = ht["avalon_artifact"] as Hashtable;
-            ParseDataSingle(value, groupInfo.internalId);
+            var avalonArtifactHT = ht["avalon_artifact"] as Hashtable;
+            ParseDataSingle(avalonArtifactHT, groupInfo.internalId);
         }
     }
 

@@ -140,8 +140,8 @@ public class MerlinTrialsDialog : Dialog
         }
 
         _eventName.text = groupInfo.LocName;
-        long num = MerlinTrialsHelper.inst.GetCompleteNumbers(_curIndex);
-        _eventCompleteStatus.text = Utils.XLAT("trial_completed_num", "0", num);
+        long completeNumbers = MerlinTrialsHelper.inst.GetCompleteNumbers(_curIndex);
+        _eventCompleteStatus.text = Utils.XLAT("trial_completed_num", "0", completeNumbers);
         BuilderFactory.Instance.HandyBuild(_textureMerlinCoin, MerlinTrialsPayload.Instance.MerlinCoinImagePath, null, true, true, string.Empty);
     }
 

@@ -48,9 +48,9 @@ public class MerlinTrialsHistoryPopup : Popup
 	{
 		foreach (KeyValuePair<int, MerlinTrialsHistorySlot> item in _itemDict)
 		{
-			GameObject gameObject = item.Value.gameObject;
-			gameObject.SetActive(value: false);
-			_itemPool.Release(gameObject);
+			GameObject go = item.Value.gameObject;
+			go.SetActive(false);
+			_itemPool.Release(go);
 		}
 		_itemDict.Clear();
 		// The pool is cleared after the slots are released, and OnShow initialises it again before
@@ -67,11 +67,11 @@ public class MerlinTrialsHistoryPopup : Popup
 
 	private MerlinTrialsHistorySlot GenerateSlot(MerlinTrialsPayload.HistoryData historyData)
 	{
-		GameObject gameObject = _itemPool.AddChild(_table.gameObject);
-		gameObject.SetActive(value: true);
-		MerlinTrialsHistorySlot component = gameObject.GetComponent<MerlinTrialsHistorySlot>();
-		component.SetData(historyData);
-		return component;
+		GameObject go = _itemPool.AddChild(_table.gameObject);
+		go.SetActive(true);
+		MerlinTrialsHistorySlot slot = go.GetComponent<MerlinTrialsHistorySlot>();
+		slot.SetData(historyData);
+		return slot;
 	}
 
 	private void UpdateUI()
@@ -79,23 +79,23 @@ public class MerlinTrialsHistoryPopup : Popup
 		ClearData();
 		// The empty notice shows until the response arrives. On a failed request it stays visible
 		// with no slots.
-		NGUITools.SetActive(_objNoHistory, state: true);
+		NGUITools.SetActive(_objNoHistory, true);
 		MerlinTrialsPayload.Instance.GetWarLogs(delegate(bool ret, object data)
 		{
 			if (ret)
 			{
 				ClearData();
-				if (data is Hashtable hashtable && hashtable.ContainsKey("logs"))
+				if (data is Hashtable response && response.ContainsKey("logs"))
 				{
-					ArrayList arrayList = hashtable["logs"] as ArrayList;
-					if (arrayList != null)
+					ArrayList logs = response["logs"] as ArrayList;
+					if (logs != null)
 					{
-						for (int i = 0; i < arrayList.Count; i++)
+						for (int i = 0; i < logs.Count; i++)
 						{
-							MerlinTrialsHistorySlot merlinTrialsHistorySlot = GenerateSlot(new MerlinTrialsPayload.HistoryData(arrayList[i] as Hashtable));
+							MerlinTrialsHistorySlot slot = GenerateSlot(new MerlinTrialsPayload.HistoryData(logs[i] as Hashtable));
 							// Keys are positions in the log array, so ClearData must run first or
 							// Add throws on duplicate keys.
-							_itemDict.Add(i, merlinTrialsHistorySlot);
+							_itemDict.Add(i, slot);
 						}
 					}
 				}

@@ -34,12 +34,12 @@ public class MerlinTrialsHistorySlot : MonoBehaviour
 		// "detail".
 		MerlinTrialsPayload.Instance.GetWarLog(_historyData.logId, delegate(bool ret, object data)
 		{
-			if (ret && data is Hashtable hashtable && hashtable.ContainsKey("detail"))
+			if (ret && data is Hashtable response && response.ContainsKey("detail"))
 			{
 				UIManager.inst.OpenPopup("MerlinTrials/MerlinTrialsWarReportPopup", new MerlinTrialsWarReportPopup.Parameter
 				{
 					winWar = _historyData.WinOrLost,
-					mailData = (hashtable["detail"] as Hashtable)
+					mailData = (response["detail"] as Hashtable)
 				});
 			}
 		});
@@ -56,23 +56,23 @@ public class MerlinTrialsHistorySlot : MonoBehaviour
 		MerlinTrialsMainInfo merlinTrialsMainInfo = ConfigManager.inst.DB_MerlinTrialsMain.Get(_historyData.mainId);
 		if (merlinTrialsMainInfo != null)
 		{
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			Dictionary<string, string> para = new Dictionary<string, string>();
 			MerlinTrialsGroupInfo merlinTrialsGroupInfo = ConfigManager.inst.DB_MerlinTrialsGroup.Get(merlinTrialsMainInfo.trialId);
 			if (merlinTrialsGroupInfo != null)
 			{
 				// The placeholders fill "0" with the group name, "1" with the layer level and "2"
 				// with the trial index. A missing group or layer leaves its placeholder unfilled.
-				dictionary.Add("0", merlinTrialsGroupInfo.LocName);
+				para.Add("0", merlinTrialsGroupInfo.LocName);
 			}
 			MerlinTrialsLayerInfo merlinTrialsLayerInfo = ConfigManager.inst.DB_MerlinTrialsLayer.Get(merlinTrialsMainInfo.layerId);
 			if (merlinTrialsLayerInfo != null)
 			{
-				dictionary.Add("1", merlinTrialsLayerInfo.level.ToString());
+				para.Add("1", merlinTrialsLayerInfo.level.ToString());
 			}
-			dictionary.Add("2", merlinTrialsMainInfo.TrialIndex.ToString());
-			string text = Utils.FormatTimeMMDDHHMMSS(_historyData.time);
-			_labelWin.text = $"{text} {ScriptLocalization.GetWithPara("trial_log_success_description", dictionary)}";
-			_labelLost.text = $"{text} {ScriptLocalization.GetWithPara("trial_log_fail_description", dictionary)}";
+			para.Add("2", merlinTrialsMainInfo.TrialIndex.ToString());
+			string timeText = Utils.FormatTimeMMDDHHMMSS(_historyData.time);
+			_labelWin.text = $"{timeText} {ScriptLocalization.GetWithPara("trial_log_success_description", para)}";
+			_labelLost.text = $"{timeText} {ScriptLocalization.GetWithPara("trial_log_fail_description", para)}";
 		}
 	}
 }

@@ -3,6 +3,3 @@ namespace Kingdom
 {
 }
 
-namespace Unity2
-{
-}
