@@ -6,7 +6,7 @@ public class BindAccountPopup : Popup
     /// <summary>
     /// Lets the opener pass a callback to run when this popup closes.
     /// </summary>
-    public new class Paramer : Popup.PopupParameter
+    public new class Parameter : Popup.PopupParameter
     {
         public System.Action closeCallBack;
     }
@@ -38,7 +38,7 @@ public class BindAccountPopup : Popup
     public override void OnClose(UIControler.UIParameter orgParam)
     {
         base.OnClose(orgParam);
-        Paramer param = orgParam as Paramer;
+        Parameter param = orgParam as Parameter;
         if( null != param)
         {
             closeCallBack = param.closeCallBack;

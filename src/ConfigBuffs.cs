@@ -45,7 +45,7 @@ public class ConfigBuffs
 		
 		foreach (object key in _res.Keys) {
 			int internalid;
-			Buff obtainTypeInfo = new Buff ();
+			Buff buff = new Buff ();
 			if (!int.TryParse (key.ToString (), out internalid))
 				continue;
 
@@ -53,20 +53,20 @@ public class ConfigBuffs
 			if (_attrData == null)
 				continue;
 
-			obtainTypeInfo.InternalID = internalid;
-			obtainTypeInfo.ID = ConfigManager.GetString (_attrData, columnid);
+			buff.InternalID = internalid;
+			buff.ID = ConfigManager.GetString (_attrData, columnid);
 			// Name and description are stored already localized, so a language switch needs a
 			// table rebuild.
-			obtainTypeInfo.Name = ScriptLocalization.Get (ConfigManager.GetString (_attrData, columnloc_name_id), true);
-			obtainTypeInfo.Description = ScriptLocalization.Get (ConfigManager.GetString (_attrData, columnloc_description_id), true);
-			obtainTypeInfo.Type = ConfigManager.GetString (_attrData, columntypeid);
-			obtainTypeInfo.Priority = ConfigManager.GetInt (_attrData, columnpriority);
+			buff.Name = ScriptLocalization.Get (ConfigManager.GetString (_attrData, columnloc_name_id), true);
+			buff.Description = ScriptLocalization.Get (ConfigManager.GetString (_attrData, columnloc_description_id), true);
+			buff.Type = ConfigManager.GetString (_attrData, columntypeid);
+			buff.Priority = ConfigManager.GetInt (_attrData, columnpriority);
 			// The effect is tagged with this buff as its source, for all conditions.
-			obtainTypeInfo.Effects.Add(new Effect(ConfigManager.GetInt(_attrData, columnbenefit_id_1), ConfigManager.GetFloat(_attrData, columnbenefit_value_1), 
-                                                  Effect.SourceType.Buff, obtainTypeInfo.InternalID, 0, Effect.ConditionType.all));
-			obtainTypeInfo.Visible = ConfigManager.GetBool (_attrData, columnvisible);
+			buff.Effects.Add(new Effect(ConfigManager.GetInt(_attrData, columnbenefit_id_1), ConfigManager.GetFloat(_attrData, columnbenefit_value_1), 
+                                                  Effect.SourceType.Buff, buff.InternalID, 0, Effect.ConditionType.all));
+			buff.Visible = ConfigManager.GetBool (_attrData, columnvisible);
 
-			PushData(obtainTypeInfo.InternalID, obtainTypeInfo.ID, obtainTypeInfo);
+			PushData(buff.InternalID, buff.ID, buff);
 		}
 	}
 

@@ -57,7 +57,7 @@ public class ConfigSkills
         }
 
         // Process header id indices
-        int internalIDIdx = ConfigManager.GetIndex(headerIndex, "id");
+        int idIdx = ConfigManager.GetIndex(headerIndex, "id");
         int imageIdx = ConfigManager.GetIndex(headerIndex, "image");
 
         // Mutates the caller's table so that only data rows remain for the loop.
@@ -79,7 +79,7 @@ public class ConfigSkills
             }
 
             Add(new Skill(internalID, 
-                ConfigManager.GetString(content, internalIDIdx),
+                ConfigManager.GetString(content, idIdx),
                 ConfigManager.GetString(content, imageIdx)));
         }
     }

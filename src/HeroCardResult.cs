@@ -110,25 +110,25 @@ public class HeroCardResult : MonoBehaviour
     {
         // The prefab is released right after instantiating. The clone does not depend on the
         // loaded asset staying loaded.
-        var cardPrefab = (GameObject)Instantiate(AssetManager.Instance.Load(LUCKY_DRAW_PATH));
+        var card = (GameObject)Instantiate(AssetManager.Instance.Load(LUCKY_DRAW_PATH));
         AssetManager.Instance.UnLoadAsset(LUCKY_DRAW_PATH);
-        cardPrefab.transform.SetParent(m_CardFront.transform);
-        cardPrefab.transform.localPosition = Vector3.zero;
-        cardPrefab.transform.localScale = Vector3.one;
-        cardPrefab.SetActive(true);
+        card.transform.SetParent(m_CardFront.transform);
+        card.transform.localPosition = Vector3.zero;
+        card.transform.localScale = Vector3.one;
+        card.SetActive(true);
 
-        return cardPrefab;
+        return card;
     }
 
     private GameObject CreateParliamentHeroCard()
     {
-        var cardPrefab = (GameObject)Instantiate(AssetManager.Instance.Load(CARD_PATH));
+        var card = (GameObject)Instantiate(AssetManager.Instance.Load(CARD_PATH));
         AssetManager.Instance.UnLoadAsset(CARD_PATH);
-        cardPrefab.transform.SetParent(m_CardFront.transform);
-        cardPrefab.transform.localPosition = Vector3.zero;
-        cardPrefab.transform.localScale = Vector3.one;
-        cardPrefab.SetActive(true);
+        card.transform.SetParent(m_CardFront.transform);
+        card.transform.localPosition = Vector3.zero;
+        card.transform.localScale = Vector3.one;
+        card.SetActive(true);
 
-        return cardPrefab;
+        return card;
     }
 }

@@ -153,9 +153,9 @@ public class KingdomItemRenderer : MonoBehaviour
                 UIManager.inst.CloseAllPopup(null);
                 LPTile lPTile = new LPTile();
                 lPTile.k = _info.KingdomId;
-                // Every kingdom is opened at the same fixed tile.
-                lPTile.x = 640;
-                lPTile.y = 1274;
+                // Every kingdom is opened at its wonder's tile.
+                lPTile.x = WonderUtils.GetWonderLocation().X;
+                lPTile.y = WonderUtils.GetWonderLocation().Y;
                 LinkerHub.Instance.LHGotoTile(lPTile);
             }
         }

@@ -29,7 +29,7 @@ public class WonderStatePopup : Popup
     private bool isDestroy;
     private bool isWonder = true;
 
-    private void HildeTabContents()
+    private void HideTabContents()
     {
         for (int i = 0; i < contents.Length; i++)
         {
@@ -55,13 +55,13 @@ public class WonderStatePopup : Popup
         }
         // Every tab is hidden first, so only the chosen one stays visible. index must be within
         // contents.
-        HildeTabContents();
+        HideTabContents();
         NGUITools.SetActive(contents[index], true);
     }
 
     private void AddEventHandler()
     {
-        bar.OnSelectedHandler = new System.Action<int>(OnSelectedItem);
+        bar.OnSelectedHandler = OnSelectedItem;
     }
 
     private void RemoveEventHandler()
@@ -88,8 +88,8 @@ public class WonderStatePopup : Popup
         base.OnOpen(orgParam);
         Parameter parameter = orgParam as Parameter;
         worldId = parameter.worldId;
-        towerId = parameter.townerId;
-        LoadData(parameter.worldId, parameter.townerId);
+        towerId = parameter.towerId;
+        LoadData(parameter.worldId, parameter.towerId);
         BuilderFactory.Instance.Build(image, "Texture/GUI_Textures/avalon_state_top_banner", null, true, false, true, string.Empty);
     }
 
@@ -98,16 +98,16 @@ public class WonderStatePopup : Popup
         isDestroy = true;
     }
 
-    private void LoadData(long worldId, long townerId = 0)
+    private void LoadData(long worldId, long towerId = 0)
     {
         string url = "wonder:loadWonderData";
-        System.Collections.Hashtable hashtable = Utils.Hash("kingdom_id", worldId);
+        System.Collections.Hashtable postData = Utils.Hash("kingdom_id", worldId);
         DB.WonderData wonderData = DBManager.inst.DB_Wonder.Get(worldId);
         // The lock state is always read from the wonder record, even when a tower was opened.
         if (wonderData != null && wonderData.State == "unOpen")
         {
             string lockTextId = "throne_introduction_description";
-            if (townerId > 0)
+            if (towerId > 0)
             {
                 lockTextId = "throne_coming_soon_announcement";
             }
@@ -123,13 +123,13 @@ public class WonderStatePopup : Popup
         }
         // A positive tower ID switches to the tower request and adds tower_id. Otherwise the
         // wonder itself is loaded.
-        if (townerId > 0)
+        if (towerId > 0)
         {
             isWonder = false;
             url = "wonder:loadWonderTowerData";
-            hashtable.Add("tower_id", townerId);
+            postData.Add("tower_id", towerId);
         }
-        RequestManager.inst.SendRequest(url, hashtable, new System.Action<bool, object>(OnLoadDataCallback), true);
+        RequestManager.inst.SendRequest(url, postData, OnLoadDataCallback, true);
     }
 
     /// <summary>
@@ -203,7 +203,7 @@ public class WonderStatePopup : Popup
 
         // Shown only while fighting with no owning alliance. In every other state the data's own
         // remaining time replaces it.
-        int remainTime = 28800; //default time 
+        int remainSeconds = 28800; //default time 
 
         WonderData wonderData = DBManager.inst.DB_Wonder.Get(worldId);
         if (wonderData != null)
@@ -212,15 +212,15 @@ public class WonderStatePopup : Popup
             {
                 if (wonderData.OWNER_ALLIANCE_ID > 0)
                 {
-                    remainTime = (int)data.RemainTime;
+                    remainSeconds = (int)data.RemainTime;
                 }
             }
             else
             {
-                remainTime = (int)data.RemainTime;
+                remainSeconds = (int)data.RemainTime;
             }
 
-            this.remainTime.text = Utils.FormatTime(remainTime, false, false, true);
+            this.remainTime.text = Utils.FormatTime(remainSeconds, false, false, true);
         }
     }
 
@@ -241,6 +241,6 @@ public class WonderStatePopup : Popup
         /// <summary>
         /// 0 means the wonder itself rather than a tower.
         /// </summary>
-        public long townerId;
+        public long towerId;
     }
 }

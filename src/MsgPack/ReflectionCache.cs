@@ -83,10 +83,10 @@ namespace MsgPack
 				// "Id". A '>' at index 1 leaves the name unchanged.
 				if ( name[ 0 ] == '<' )
 				{
-					int count;
-					if ( ( count = name.IndexOf( '>' ) ) > 1 )
+					int closeIndex;
+					if ( ( closeIndex = name.IndexOf( '>' ) ) > 1 )
 					{
-						name = name.Substring( 1, count - 1 );
+						name = name.Substring( 1, closeIndex - 1 );
 					}
 				}
 

@@ -145,7 +145,7 @@ public class AccountTests
         Start();
         TestGame.Prefab<BindAccountPopup>("Prefab/UI/Account/BindAccountPopup");
         int closed = 0;
-        UIManager.inst.OpenPopup("Account/BindAccountPopup", new BindAccountPopup.Paramer { closeCallBack = () => closed++ });
+        UIManager.inst.OpenPopup("Account/BindAccountPopup", new BindAccountPopup.Parameter { closeCallBack = () => closed++ });
         BindAccountPopup popup = TestGame.Screen<BindAccountPopup>();
         popup.OnBindHandler();
         popup.OnCloseHandler();

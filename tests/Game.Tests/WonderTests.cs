@@ -181,7 +181,7 @@ public class WonderTests
         p.contents = new[] { p.occupy.gameObject, p.recoders.gameObject, p.hallOfFame.gameObject };
         p.remainTime.transform.SetParent(p.content.transform);
         server.SetReply(towerId > 0 ? "wonder:loadWonderTowerData" : "wonder:loadWonderData", true, Utils.Hash("capacity", 1500), payload);
-        UIManager.inst.OpenPopup("Wonder/WonderStatePopup", new WonderStatePopup.Parameter { worldId = 5, townerId = towerId });
+        UIManager.inst.OpenPopup("Wonder/WonderStatePopup", new WonderStatePopup.Parameter { worldId = 5, towerId = towerId });
         return TestGame.Screen<WonderStatePopup>();
     }
 
