@@ -118,13 +118,13 @@ public class AllianceWarFightStartState : AllianceWarBaseState
         {
             for (int i = 0; i < allianceWarData.GroupDataList.Count; ++i)
             {
-                GameObject obj = GameObject.Instantiate(itemPrefab);
-                obj.SetActive(true);
-                obj.transform.parent = table.transform;
-                obj.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
-                obj.transform.localPosition = Vector3.zero;
+                GameObject go = GameObject.Instantiate(itemPrefab);
+                go.SetActive(true);
+                go.transform.parent = table.transform;
+                go.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
+                go.transform.localPosition = Vector3.zero;
 
-                var render = obj.GetComponent<GroupItemRender>();
+                var render = go.GetComponent<GroupItemRender>();
                 render.onSelectedHandler += OnSelectedHanlder;
                 render.onEnterBtnClicked += OnEnterBtnPressed;
                 render.onBackBtnClicked += OnBackBtnPressed;
