@@ -40,7 +40,7 @@ public class MerlinTrialsDetailPopup : UI.Popup
 
         _template.SetActive(false);
         _tableTitle.SetActive(false);
-        _pool.Initialize(_template, _table.gameObject);
+        _pool.Initialize(_template, gameObject);
 
         // This cast throws if the popup is opened without a Parameter.
         mCurrentIndex = ((Parameter)orgParam).index;

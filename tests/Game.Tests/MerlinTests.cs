@@ -257,6 +257,7 @@ public class MerlinTests
             new[] { Label(table.GetChild(i), "nameLabel"), Label(table.GetChild(i), "valueLabel") }));
         Assert.Equal(9, popup._texture.transform.FindChild("Prefab/VFX/fx_trial_dragon_detail").gameObject.layer);
         Assert.True(popup._larrow.activeSelf && popup._rarrow.activeSelf);
+        GameObject attack = table.GetChild(1).gameObject;
 
         int asked = server.requests.Count;
         popup.OnRightClick();
@@ -264,6 +265,10 @@ public class MerlinTests
         Assert.Equal("Inactive", popup._tip.text);
         Assert.Equal(0, popup._texture.transform.childCount);
         popup.OnRightClick();
+        // The same group again: the title row first, then the pooled rows in Priority order.
+        Assert.Equal(new[] { "Military", "Troop Attack", "Troop Defense", "March Size" }, Enumerable.Range(0, table.childCount)
+            .Select(table.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.FindChild("nameLabel") == null ? c.GetComponent<UILabel>().text : Label(c, "nameLabel")));
+        Assert.Same(attack, table.GetChild(1).gameObject);
         popup.OnRightClick();
         Assert.False(popup._rarrow.activeSelf);
         Assert.Equal(asked, server.requests.Count);
